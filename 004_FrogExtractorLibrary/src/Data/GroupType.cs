@@ -1,0 +1,14 @@
+namespace FrogExtractorLibrary.Data
+{
+    /// <summary>
+    /// The five group types used across the group interfaces.
+    /// </summary>
+    public enum GroupType
+    {
+        House,
+        Other,
+        Registration,
+        Teaching,
+        Year
+    }
+}

@@ -1,0 +1,12 @@
+namespace FrogExtractorLibrary.Data.Groups.Members
+{
+    /// <summary>
+    /// Membership in a registration group.
+    /// </summary>
+    public class Registration : Member
+    {
+        public Registration() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace FrogExtractorLibrary.Data.Users
+{
+    /// <summary>
+    /// Boarding status, with Unknown as the first value.
+    /// </summary>
+    public enum BoarderStatus
+    {
+        Unknown,
+        NotBoarder,
+        Boarder
+    }
+}

@@ -1,0 +1,12 @@
+namespace FrogExtractorLibrary.Data.Users
+{
+    /// <summary>
+    /// Unknown is the default, value zero.
+    /// </summary>
+    public enum Gender
+    {
+        Unknown,
+        Male,
+        Female
+    }
+}

@@ -1,0 +1,11 @@
+namespace FrogExtractorLibrary.Data.Users
+{
+    /// <summary>
+    /// Staff record status.
+    /// </summary>
+    public enum StaffStatus
+    {
+        Active,
+        PreAdmin
+    }
+}

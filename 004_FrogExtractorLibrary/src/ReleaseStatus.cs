@@ -1,0 +1,15 @@
+namespace FrogExtractorLibrary
+{
+    /// <summary>
+    /// Maturity level of an extractor release.
+    /// </summary>
+    public enum ReleaseStatus
+    {
+        Release,
+        ReleaseCandidate,
+        Beta,
+        Alpha,
+        PreAlphaTest,
+        InDevelopment
+    } // ReleaseStatus
+}  // namespace

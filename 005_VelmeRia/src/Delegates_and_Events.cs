@@ -1,0 +1,25 @@
+using FrogExtractorLibrary.Data;
+using FrogExtractorLibrary.Data.Documents;
+using FrogExtractorLibrary.Utilities;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace VelmeRia
+{
+    /// <summary>
+    /// Shared callback signatures live here so controls and windows can pass them across without
+    /// each declaring its own.
+    /// </summary>
+    public delegate void BooleanParameterDelegate(bool request);
+    public delegate bool BooleanResultDelegate();
+    public delegate DateTime DateTimePickerDelegate(DatePicker datePicker);
+    /// <summary>
+    /// The event args type is spelled DiagnsoticsTabUiStateChangedEventArgs and must match that
+    /// declaration exactly.
+    /// </summary>
+    public delegate void DiagnosticsTabUiStateChangedEventHandler(object sender, DiagnsoticsTabUiStateChangedEventArgs e);
+    public delegate void ModalDialogHiddenEventHandler(object sender, ModalDialogHiddenEventArgs e);
+    public delegate void SimpleSelectionChangedEvent(object sender, SimpleSelectionChangedEventArgs e);
+    public delegate void VoidResultDelegate();
+}

@@ -1,0 +1,40 @@
+namespace PASSExtractorLibrary.Gateways.Behaviour
+{
+    /// <summary>
+    /// Positive behaviour gateway. Both the by-dates and the latest queries report no data.
+    /// </summary>
+    public class PositiveGateway : FrogExtractorLibrary.Gateways.Behaviour.PositiveGateway
+    {
+        private static PositiveGateway instance;
+        private Controller controller;
+
+        private PositiveGateway(Controller controller)
+        {
+            this.controller = controller;
+        }
+
+        /// <summary>
+        /// Only the first call builds the instance, so a controller passed on later calls is
+        /// ignored.
+        /// </summary>
+        public static PositiveGateway Instance(Controller controller)
+        {
+            if (instance == null)
+            {
+                instance = new PositiveGateway(controller);
+            }
+
+            return instance;
+        }
+
+        protected override bool _HasByDates()
+        {
+            return false;
+        }
+
+        protected override bool _HasLatest()
+        {
+            return false;
+        }
+    }
+}

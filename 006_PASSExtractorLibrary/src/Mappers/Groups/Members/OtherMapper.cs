@@ -1,0 +1,11 @@
+using FrogExtractorLibrary.Settings;
+
+namespace PASSExtractorLibrary.Mappers.Groups.Members
+{
+    /// <summary>
+    /// Empty placeholder for mapping other group members; it has no members.
+    /// </summary>
+    public class OtherMapper
+    {
+    }
+}
