@@ -121,6 +121,11 @@ namespace LanroMex.Api
 		#endregion
 		#region Request Methods
 
+		public TResponse MakeRequest<TResponse>(Request.Requests.IBase<TResponse> request) where TResponse : Response.Responses.IBase, new()
+		{
+			return MakeRequest<TResponse>(request.HttpMethod, request.FrogMethod, request.GenerateParameters());
+		}
+
 		/// <summary>
 		/// Parses the XML reply into T. On a WebException it waits five seconds and tries once
 		/// more; if that also fails, the first failure's message is reported. XML errors are not

@@ -1,0 +1,23 @@
+using LanroMex.OAuth;
+
+namespace LanroMex.Fdp.Request.Requests.LinkedDocuments
+{
+	/// <summary>
+	/// Replaces a stored document and its file.
+	/// </summary>
+	public class Update : Base<Objects.LinkedDocuments.LinkedDocument, Response.Responses.LinkedDocument>
+	{
+		public override HttpMethod HttpMethod { get { return HttpMethod.POST; } }
+		public override string FrogMethod { get { return "linkeddocuments.update"; } }
+
+		/// <summary>
+		/// Adds Data.File as the multipart "file" part.
+		/// </summary>
+		public override Parameters GenerateParameters()
+		{
+			var parameters = base.GenerateParameters();
+			parameters.AddParameter(new Parameter("file", Data.File.Path, Data.File.Mime));
+			return parameters;
+		}
+	}
+}

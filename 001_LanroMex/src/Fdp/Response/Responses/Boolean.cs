@@ -1,0 +1,6 @@
+namespace LanroMex.Fdp.Response.Responses
+{
+	public class Boolean : Api.Response.Responses.Base<Objects.Boolean>
+	{
+	}
+}

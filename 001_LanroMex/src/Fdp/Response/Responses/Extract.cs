@@ -1,0 +1,6 @@
+namespace LanroMex.Fdp.Response.Responses
+{
+	public class Extract : Api.Response.Responses.Base<Objects.Extract>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace LanroMex.Fdp.Response.Responses
+{
+	public class LinkedDocumentCategory : Api.Response.Responses.Base<Objects.LinkedDocumentCategory>
+	{
+	}
+}

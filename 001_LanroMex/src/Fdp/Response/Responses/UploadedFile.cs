@@ -1,0 +1,6 @@
+namespace LanroMex.Fdp.Response.Responses
+{
+	public class UploadedFile : Api.Response.Responses.Base<Objects.UploadedFile>
+	{
+	}
+}

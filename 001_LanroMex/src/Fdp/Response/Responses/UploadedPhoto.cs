@@ -1,0 +1,6 @@
+namespace LanroMex.Fdp.Response.Responses
+{
+	public class UploadedPhoto : Api.Response.Responses.Base<Objects.UploadedPhoto>
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace LanroMex.Fdp.Response.Responses
+{
+	public class Users : Api.Response.Responses.Base<Objects.Users>
+	{
+	}
+}
