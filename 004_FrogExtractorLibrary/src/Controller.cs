@@ -11,7 +11,6 @@ using FrogExtractorLibrary.Settings;
 using FrogExtractorLibrary.CommandLine;
 using FrogExtractorLibrary.Diagnostics;
 using Microsoft.Win32;
-using Newtonsoft.Json;
 using FrogExtractorLibrary.Extractors;
 using FrogExtractorLibrary.Gateways;
 using FrogExtractorLibrary.Logs;
@@ -351,7 +350,7 @@ namespace FrogExtractorLibrary
             return FrogExtractorLibrary.FrogGateway.Instance();
         }
 
-        public abstract FrogExtractorLibrary.Data.School SchoolInfo(School school);
+        public abstract FrogExtractorLibrary.Data.SchoolIdentity SchoolInfo(School school);
 
         public string InstallationPath()
         {
@@ -363,6 +362,27 @@ namespace FrogExtractorLibrary
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Reads the management system's INI file and returns the installation folder named by
+        /// its SIMSDotNetDirectory value, or an empty string when the file or the value is absent.
+        /// </summary>
+        public string ReadSIMSIni(string path)
+        {
+            if (File.Exists(path))
+            {
+                foreach (string line in File.ReadAllLines(path))
+                {
+                    string[] pair = line.Split(new char[] { '=' }, 2);
+                    if (pair.Length == 2 && pair[0].Trim().Equals("SIMSDotNetDirectory", StringComparison.OrdinalIgnoreCase))
+                    {
+                        return pair[1].Trim();
+                    }
+                }
+            }
+
+            return string.Empty;
         }
 
         public abstract string Name();
@@ -513,7 +533,7 @@ namespace FrogExtractorLibrary
 
             // The extractor is chosen from extract.School. That is the school passed to the
             // Extract constructor, not necessarily the school parameter.
-            BaseExtractor extractControl = extractors.GetCurrent(extract.School);
+            IExtractorGateway extractControl = extractors.GetCurrent(extract.School);
 
             extractors.RunExtract(extractControl, extract, schedule);
         }
@@ -531,7 +551,7 @@ namespace FrogExtractorLibrary
             ExtractorGateway extractors = Extractors();
 
             Extract extract = new Extract(school);
-            BaseExtractor extractor = Extractors().GetCurrent(school);
+            IExtractorGateway extractor = Extractors().GetCurrent(school);
 
             extractors.PhotosStaffExtract(extractor, extract);
         }
@@ -549,7 +569,7 @@ namespace FrogExtractorLibrary
             ExtractorGateway extractors = Extractors();
 
             Extract extract = new Extract(school);
-            BaseExtractor extractor = Extractors().GetCurrent(school);
+            IExtractorGateway extractor = Extractors().GetCurrent(school);
 
             extractors.PhotosStudentsExtract(extractor, extract);
         }
@@ -567,7 +587,7 @@ namespace FrogExtractorLibrary
             ExtractorGateway extractors = Extractors();
 
             Extract extract = new Extract(school);
-            BaseExtractor extractor = Extractors().GetCurrent(school);
+            IExtractorGateway extractor = Extractors().GetCurrent(school);
 
             extractors.DocumentsExtract(extractor, extract, fromDate, categories);
         }
@@ -584,7 +604,7 @@ namespace FrogExtractorLibrary
         {
             ExporterGateway exporters = Exporters();
 
-            BaseExporter exporter = Exporters().GetCurrent(school);
+            Exporters.IExporterGateway exporter = Exporters().GetCurrent(school);
 
             exporters.PhotosStaffExport(exporter, school);
         }
@@ -601,7 +621,7 @@ namespace FrogExtractorLibrary
         {
             ExporterGateway exporters = Exporters();
 
-            BaseExporter exporter = Exporters().GetCurrent(school);
+            Exporters.IExporterGateway exporter = Exporters().GetCurrent(school);
 
             exporters.PhotosStudentsExport(exporter, school);
         }
@@ -618,7 +638,7 @@ namespace FrogExtractorLibrary
         {
             ExporterGateway exporters = Exporters();
 
-            BaseExporter exporter = Exporters().GetCurrent(school);
+            Exporters.IExporterGateway exporter = Exporters().GetCurrent(school);
 
             exporters.DocumentsExport(exporter, school);
         }

@@ -1,4 +1,4 @@
-using FrogExtractorLibrary.Data.Timetable;
+using FrogExtractorLibrary.Data.Timetables;
 using FrogExtractorLibrary.Data.Users;
 using FrogExtractorLibrary.Exporters;
 using FrogExtractorLibrary.Extractors;
@@ -266,7 +266,7 @@ namespace FrogExtractorLibrary
         {
             try
             {
-                controller.Logs().LogInfo(school, exporter_gateway.ExportXmlDocument(school, Path.Combine(controller.InstallationPath(), "Extracts", school.Guid.ToString(), "throw.xml"), (int)ExtractType.Empty));
+                controller.Logs().LogInfo(school, exporter_gateway.ExportXmlDocument(school, Path.Combine(controller.InstallationPath(), "Extracts", school.Guid.ToString(), "throw.xml"), (int)ExtractType.Throw));
                 school.Logs.Basic.LastSuccess = DateTime.Now;
             }
             catch (Exception exception)
@@ -353,13 +353,13 @@ namespace FrogExtractorLibrary
                 {
                     foreach (FileInfo file in extract.AttendanceRegFiles)
                     {
-                        controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), file.Name), (int)ExtractType.AttendanceReg));
+                        controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), file.Name), (int)ExtractType.Attendance_Reg));
                         extract.School.Logs.AttendanceRegistration.LastSuccess = DateTime.Now;
                     }
                 }
                 else
                 {
-                    controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), "attendance_reg.xml"), (int)ExtractType.AttendanceReg));
+                    controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), "attendance_reg.xml"), (int)ExtractType.Attendance_Reg));
                     extract.School.Logs.AttendanceRegistration.LastSuccess = DateTime.Now;
                 }
             }
@@ -382,13 +382,13 @@ namespace FrogExtractorLibrary
                 {
                     foreach (FileInfo file in extract.AttendanceLessonFiles)
                     {
-                        controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), file.Name), (int)ExtractType.AttendanceLesson));
+                        controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), file.Name), (int)ExtractType.Attendance_Lesson));
                         extract.School.Logs.AttendanceLesson.LastSuccess = DateTime.Now;
                     }
                 }
                 else
                 {
-                    controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), "attendance_lesson.xml"), (int)ExtractType.AttendanceLesson));
+                    controller.Logs().LogInfo(extract.School, exporter_gateway.ExportXmlDocument(extract.School, Path.Combine(controller.InstallationPath(), "Extracts", extract.School.Guid.ToString(), "attendance_lesson.xml"), (int)ExtractType.Attendance_Lesson));
                     extract.School.Logs.AttendanceLesson.LastSuccess = DateTime.Now;
                 }
             }

@@ -43,7 +43,7 @@ namespace FrogExtractorLibrary
         /// (null, "a") gives 1, (null, "") gives 0. Non-empty pairs use culture-sensitive
         /// CompareTo.
         /// </summary>
-        public static int ComparePossiblyNullStrings(string x, string y)
+        public static int ComparePossiblyNullStrings(this string x, string y)
         {
             if (!string.IsNullOrEmpty(x))
             {

@@ -12,6 +12,7 @@ namespace FrogExtractorLibrary
         Attendance_Lesson,
         Documents,
         Photos_Staff,
-        Photos_Student
+        Photos_Student,
+        Exception
     }
 }

@@ -273,7 +273,7 @@ namespace FrogExtractorLibrary.CommandLine
                 }
 
                 uint days;
-                // uint rejects negative day counts. The date passed on is today plus days.
+                // uint rejects negative day counts. The date passed on is today minus days.
                 if (uint.TryParse(arguments["D"].Parameter, out days))
                 {
                     List<string> cats = new List<string>();
@@ -295,7 +295,7 @@ namespace FrogExtractorLibrary.CommandLine
                     // Extract documents?
                     if (arguments.Has("X"))
                     {
-                        controller.ExtractDocuments(schools, DateTime.Today.AddDays(days), cats);
+                        controller.ExtractDocuments(schools, DateTime.Today.AddDays(-days), cats);
                     }
 
                     // export documents?

@@ -1,7 +1,5 @@
 using System;
 using System.Globalization;
-using System.Windows;
-using System.Windows.Controls;
 
 namespace FrogExtractorLibrary.Data
 {

@@ -3,7 +3,7 @@ namespace FrogExtractorLibrary.Data
     /// <summary>
     /// Identifying codes and names for a school.
     /// </summary>
-    public class School
+    public class SchoolIdentity
     {
         /// <summary>
         /// All four values start empty rather than null, so string operations on them work before
@@ -14,7 +14,7 @@ namespace FrogExtractorLibrary.Data
         private string schoolCode = string.Empty;
         private string schoolName = string.Empty;
 
-        public School() { }
+        public SchoolIdentity() { }
 
         /// <summary>
         /// Local authority code

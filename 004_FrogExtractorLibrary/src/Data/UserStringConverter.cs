@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Windows;
-using System.Windows.Data;
 
 namespace FrogExtractorLibrary.Data
 {
     /// <summary>
     /// A one-way converter from a user to display text.
     /// </summary>
-    [ValueConversion(typeof(User), typeof(string))]
-    public class UserStringConverter : IValueConverter
+    public class UserStringConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

@@ -171,6 +171,9 @@ namespace FrogExtractorLibrary.Diagnostics
 			if (this.ComponentFields == null)
 				this.ComponentFields = new Dictionary<string, TestComponent>();
 
+			// The config files are copied beside the application's assemblies at build time.
+			pathToConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pathToConfig);
+
 			if (!File.Exists(pathToConfig))
 				throw new Exception(
 					"The test configuration file '" + pathToConfig + "' does not exist.");
@@ -243,6 +246,10 @@ namespace FrogExtractorLibrary.Diagnostics
 										}
 									}
 									parameters.Add(list);
+									break;
+
+								case "ObjectList":
+									parameters.Add(new List<object>(parameter.Value == null ? new string[] { } : parameter.Value.Split(',')));
 									break;
 
 								default:

@@ -285,9 +285,9 @@ namespace FrogExtractorLibrary.Diagnostics
         /// <value>
         /// Collection of assessment groups
         /// </value>
-        public Dictionary<string, Group> AssessmentGroups
+        public Dictionary<string, Data.Assessment.Group> AssessmentGroups
         {
-            get { return (Dictionary<string, Group>)DataFields["AssessmentGroups"]; }
+            get { return (Dictionary<string, Data.Assessment.Group>)DataFields["AssessmentGroups"]; }
             set { DataFields["AssessmentGroups"] = value; }
         }
 
@@ -691,9 +691,9 @@ namespace FrogExtractorLibrary.Diagnostics
         /// <value>
         /// Collection of documents
         /// </value>
-        public Dictionary<string, Document> Documents
+        public List<Document> Documents
         {
-            get { return (Dictionary<string, Document>)DataFields["Documents"]; }
+            get { return (List<Document>)DataFields["Documents"]; }
             set { DataFields["Documents"] = value; }
         }
 

@@ -1,7 +1,7 @@
 using FrogExtractorLibrary.Data.Admin;
 using FrogExtractorLibrary.Data.Assessment;
 using FrogExtractorLibrary.Data.Attendance;
-using FrogExtractorLibrary.Data.Behaviour;
+using FrogExtractorLibrary.Data.Behaviours;
 using FrogExtractorLibrary.Data.Users;
 using FrogExtractorLibrary.Settings;
 using System.Collections.Generic;

@@ -19,7 +19,7 @@ namespace FrogExtractorLibrary.Gateways
         public bool Has(School school)
         {
             // Addresses are offered only for MIS endpoints, even if the subclass reports support.
-            return school.EndPoint == EndPoint.MIS && _Has();
+            return school.EndPoint == EndPoint.Frog3 && _Has();
         }
 
         /// <summary>

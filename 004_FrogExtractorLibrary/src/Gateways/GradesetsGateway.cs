@@ -20,7 +20,7 @@ namespace FrogExtractorLibrary.Gateways
 
         public bool Has(School school)
         {
-            return (school.EndPoint == EndPoint.MIS ||
+            return (school.EndPoint == EndPoint.Frog3 ||
                 school.EndPoint == EndPoint.FrogOS) && _Has();
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FrogExtractorLibrary.Exceptions;
 using FrogExtractorLibrary.Settings;
 using FrogExtractorLibrary.Diagnostics;
 using FrogExtractorLibrary.Logs.Console;
@@ -54,7 +53,7 @@ namespace FrogExtractorLibrary.Logs
         /// <summary>
         /// Gets the Frog gateway.
         /// </summary>
-        public FrogGateway FrogGateway()
+        public Frog.FrogGateway FrogGateway()
         {
             return Frog.FrogGateway.Instance(this.controller);
         }

@@ -285,6 +285,7 @@ namespace FrogExtractorLibrary.Settings
             this.PhotosStaff = new SchoolLogsExport();
             this.PhotosStudents = new SchoolLogsExport();
             this.Documents = new SchoolLogsExport();
+            this.DocumentCategories = new SchoolLogsExport();
         }
     }
 
@@ -715,9 +716,25 @@ namespace FrogExtractorLibrary.Settings
             set;
         }
 
+        [XmlElement(ElementName = "SupportLastExtractDates")]
+        public bool SupportLastExtractDates { get; set; }
+
+        [XmlElement(ElementName = "ExtractOlderThanAYear")]
+        public bool ExtractOlderThanAYear { get; set; }
+
+        [XmlElement(ElementName = "LastExtract")]
+        public DateTime LastExtract { get; set; }
+
+        [XmlArray(ElementName = "Caches"), XmlArrayItem(ElementName = "Cache")]
+        public SchoolSettingsDocumentsCaches Cache { get; set; }
+
         public SchoolSettingsDocuments()
         {
             this.ExtractWithNoStatus = false;
+            this.SupportLastExtractDates = true;
+            this.ExtractOlderThanAYear = false;
+            this.LastExtract = DateTime.MinValue;
+            this.Cache = new SchoolSettingsDocumentsCaches();
         }
     }
 

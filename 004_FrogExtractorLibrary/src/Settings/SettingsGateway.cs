@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows;
 using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
@@ -500,7 +499,7 @@ namespace FrogExtractorLibrary.Settings
             ApplicationSettings appSettings;
             if (!File.Exists(this.filePath))
             {
-                appSettings = FrogExtractorLibrary.Settings.ApplicationSettings.CreateNew();
+                appSettings = FrogExtractorLibrary.ApplicationSettings.CreateNew();
                 this.Save(appSettings);
             }
             else

@@ -61,7 +61,7 @@ namespace FrogExtractorLibrary.Data.Attendance
         }
 
         /// <summary>
-        /// Maps the statistical meaning to a number from 1 to 6. Null and Unknown both count as
+        /// Maps the statistical meaning to a number from 1 to 6. Null and NONE both count as
         /// NoMarkRecorded and give 6, e.g. an unset code returns 6. Any other value not listed
         /// returns 0.
         /// </summary>
@@ -69,7 +69,7 @@ namespace FrogExtractorLibrary.Data.Attendance
         {
             int toRet = 0;
             StatisticalMeaning? scMeaning = null;
-            if (statisticalMeaning == null || statisticalMeaning.Value == StatisticalMeaning.Unknown)
+            if (statisticalMeaning == null || statisticalMeaning.Value == StatisticalMeaning.NONE)
             {
                 scMeaning = StatisticalMeaning.NoMarkRecorded;
             }

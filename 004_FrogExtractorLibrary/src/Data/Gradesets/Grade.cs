@@ -1,4 +1,3 @@
-using FrogExtractorLibrary.Extensions;
 using System;
 using System.Text;
 
@@ -76,17 +75,17 @@ namespace FrogExtractorLibrary.Data.Gradesets
             switch (comparisonMethod)
             {
                 case GradeComparer.ComparisonType.Description:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(description, grade.description);
+                    return Extensions.ComparePossiblyNullStrings(description, grade.description);
                 case GradeComparer.ComparisonType.GradesetHistoryId:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(gradesetHistoryId, grade.gradesetHistoryId);
+                    return Extensions.ComparePossiblyNullStrings(gradesetHistoryId, grade.gradesetHistoryId);
                 case GradeComparer.ComparisonType.Label:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(label, grade.label);
+                    return Extensions.ComparePossiblyNullStrings(label, grade.label);
                 case GradeComparer.ComparisonType.Points:
                     return val.CompareTo(grade.Value);
                 case GradeComparer.ComparisonType.Order:
                     return order.CompareTo(grade.order);
                 case GradeComparer.ComparisonType.Id:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(id, grade.id);
+                    return Extensions.ComparePossiblyNullStrings(id, grade.id);
                 default:
                     GradeStringConverter gsc = new GradeStringConverter();
                     return ((String)gsc.Convert(this, null, null, System.Globalization.CultureInfo.CurrentCulture)).CompareTo(((String)gsc.Convert(grade, null, null, System.Globalization.CultureInfo.CurrentCulture)));

@@ -1,4 +1,3 @@
-using FrogExtractorLibrary.Extensions;
 using System;
 using System.Linq;
 using System.Text;
@@ -59,13 +58,13 @@ namespace FrogExtractorLibrary.Data.Gradesets
             switch (comparisonMethod)
             {
                 case HistoryComparer.ComparisonType.GradesetId:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(gradesetId, history.gradesetId);
+                    return Extensions.ComparePossiblyNullStrings(gradesetId, history.gradesetId);
                 case HistoryComparer.ComparisonType.From:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(from.ToString(), history.from.ToString());
+                    return Extensions.ComparePossiblyNullStrings(from.ToString(), history.from.ToString());
                 case HistoryComparer.ComparisonType.To:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(to.ToString(), history.to.ToString());
+                    return Extensions.ComparePossiblyNullStrings(to.ToString(), history.to.ToString());
                 case HistoryComparer.ComparisonType.Id:
-                    return Extensions.Extensions.ComparePossiblyNullStrings(id, history.id);
+                    return Extensions.ComparePossiblyNullStrings(id, history.id);
                 default:
                     HistoryStringConverter hsc = new HistoryStringConverter();
                     return ((String)hsc.Convert(this, null, null, System.Globalization.CultureInfo.CurrentCulture)).CompareTo(((String)hsc.Convert(history, null, null, System.Globalization.CultureInfo.CurrentCulture)));

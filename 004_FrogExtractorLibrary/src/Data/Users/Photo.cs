@@ -35,5 +35,14 @@ namespace FrogExtractorLibrary.Data.Users
             get { return localFilename; }
             set { localFilename = value; }
         }
+
+        /// <summary>
+        /// The bytes of the local file, base64 encoded.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public string ImageBase64String
+        {
+            get { return System.Convert.ToBase64String(System.IO.File.ReadAllBytes(localFilename)); }
+        }
     }
 }

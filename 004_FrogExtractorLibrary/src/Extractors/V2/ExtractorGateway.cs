@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using System.Windows;
 using System.Xml;
 
 namespace FrogExtractorLibrary.Extractors.V2 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Newtonsoft.Json;
 using FrogExtractorLibrary.Data;
 using FrogExtractorLibrary.Data.Users.Relationships;
 using FrogExtractorLibrary.Data.Attendance;

@@ -11,7 +11,7 @@ namespace FrogExtractorLibrary.Gateways.Assessment
   {
     public bool Has(Settings.School school)
     {
-      if (school.EndPoint != Settings.EndPoint.FrogOS)
+      if (school.EndPoint != FrogExtractorLibrary.EndPoint.FrogOS)
         return false;
       else
         return school.HasPep() && this._Has();

@@ -56,14 +56,14 @@ namespace FrogExtractorLibrary.Gateways.Attendance
     /// </summary>
     public bool HasRegistration(Settings.School school)
     {
-      if (school.EndPoint == Settings.EndPoint.IAmLearning)
+      if (school.EndPoint == FrogExtractorLibrary.EndPoint.IAmLearning)
         return false;
       else
         return school.HasPep() && this._HasRegistration();
     }
     public bool HasLesson(Settings.School school)
     {
-      if (school.EndPoint == Settings.EndPoint.IAmLearning)
+      if (school.EndPoint == FrogExtractorLibrary.EndPoint.IAmLearning)
         return false;
       else
         return school.HasPep() && this._HasLesson();

@@ -13,14 +13,14 @@ namespace FrogExtractorLibrary.Gateways.Attendance
     #region Interface
     public bool HasLatest(Settings.School school)
     {
-      if (school.EndPoint == Settings.EndPoint.IAmLearning)
+      if (school.EndPoint == FrogExtractorLibrary.EndPoint.IAmLearning)
         return false;
       else
         return school.HasPep() && this._HasLatest();
     }
     public bool HasByDates(Settings.School school)
     {
-      if (school.EndPoint == Settings.EndPoint.IAmLearning)
+      if (school.EndPoint == FrogExtractorLibrary.EndPoint.IAmLearning)
         return false;
       else
         return school.HasPep() && this._HasByDates();

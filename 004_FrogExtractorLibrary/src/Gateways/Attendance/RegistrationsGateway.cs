@@ -12,14 +12,14 @@ namespace FrogExtractorLibrary.Gateways.Attendance
   {
     public bool HasLatest(Settings.School school) 
     {
-      if (school.EndPoint == Settings.EndPoint.IAmLearning)
+      if (school.EndPoint == FrogExtractorLibrary.EndPoint.IAmLearning)
         return false;
       else
         return school.HasPep() && this._HasLatest();
     }
     public bool HasByDates(Settings.School school) 
     {
-      if (school.EndPoint == Settings.EndPoint.IAmLearning)
+      if (school.EndPoint == FrogExtractorLibrary.EndPoint.IAmLearning)
         return false;
       else
         return school.HasPep() && this._HasByDates();
@@ -30,7 +30,7 @@ namespace FrogExtractorLibrary.Gateways.Attendance
     /// </summary>
     public bool HasSummary(Settings.School school)
     {
-      if (school.EndPoint != Settings.EndPoint.FrogOS)
+      if (school.EndPoint != FrogExtractorLibrary.EndPoint.FrogOS)
         return false;
       else
         return this._HasSummary();

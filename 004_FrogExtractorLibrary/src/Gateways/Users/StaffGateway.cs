@@ -44,7 +44,7 @@ namespace FrogExtractorLibrary.Gateways.Users
         {
             // Supply teachers are offered only when the school's end point is None or FrogOS,
             // whatever the subclass reports.
-            return (school.EndPoint == EndPoint.None || school.EndPoint == EndPoint.FrogOS) && _HasSupplyTeachers();
+            return (school.EndPoint == EndPoint.Frog3 || school.EndPoint == EndPoint.FrogOS) && _HasSupplyTeachers();
         }
 
         public bool HasNonTeaching(School school)

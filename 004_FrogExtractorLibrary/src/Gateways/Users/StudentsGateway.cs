@@ -101,13 +101,13 @@ namespace FrogExtractorLibrary.Gateways.Users
         public bool HasPre(School school)
         {
             // Pre-admission pupils are offered only for end points None or FrogOS.
-            return (school.EndPoint == EndPoint.None || school.EndPoint == EndPoint.FrogOS) && _HasPre();
+            return (school.EndPoint == EndPoint.Frog3 || school.EndPoint == EndPoint.FrogOS) && _HasPre();
         }
 
         public bool HasLeavers(School school)
         {
             // Leavers follow the same end point restriction as pre-admission pupils.
-            return (school.EndPoint == EndPoint.None || school.EndPoint == EndPoint.FrogOS) && _HasLeavers();
+            return (school.EndPoint == EndPoint.Frog3 || school.EndPoint == EndPoint.FrogOS) && _HasLeavers();
         }
 
         public bool HasDualReg(School school)

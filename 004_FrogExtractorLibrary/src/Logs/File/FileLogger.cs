@@ -118,9 +118,9 @@ namespace FrogExtractorLibrary.Logs.File
         {
             // A null school maps to the all-zero guid, so logs with no school share one file set.
             string guid = school == null ? Guid.Empty.ToString() : school.Guid.ToString();
-            // The guid goes right after the last backslash. If the path has no backslash,
-            // LastIndexOf gives -1 and the guid goes at the start.
-            string location = path.Insert(path.LastIndexOf('\\') + 1, guid + "_");
+            // The guid goes right after the last backslash or slash. If the path has neither,
+            // LastIndexOfAny gives -1 and the guid goes at the start.
+            string location = path.Insert(path.LastIndexOfAny(new char[] { '\\', '/' }) + 1, guid + "_");
             // With path "C:\logs\x.log" and number 1 this gives "C:\logs\{guid}_x_01.log". The
             // path must contain a dot, or Insert is given -1 and throws.
             return location.Insert(location.LastIndexOf('.'), "_" + number.ToString("D2"));

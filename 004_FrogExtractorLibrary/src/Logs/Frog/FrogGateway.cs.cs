@@ -1,5 +1,4 @@
 using System;
-using FrogExtractorLibrary.Exceptions;
 
 namespace FrogExtractorLibrary.Logs.Frog
 {

@@ -1,5 +1,4 @@
 using System;
-using FrogExtractorLibrary.Exceptions;
 using FrogExtractorLibrary.Settings;
 
 namespace FrogExtractorLibrary.Logs.Frog

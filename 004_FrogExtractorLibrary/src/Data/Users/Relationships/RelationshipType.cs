@@ -20,6 +20,7 @@ namespace FrogExtractorLibrary.Data.Users.Relationships
         Other,
         FosterMother,
         FosterFather,
-        Unknown
+        Unknown,
+        SocialCareWorker
     }
 }

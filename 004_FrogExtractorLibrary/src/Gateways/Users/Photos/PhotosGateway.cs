@@ -118,7 +118,7 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
         /// </summary>
         public bool Has(School school)
         {
-            return (school.EndPoint == EndPoint.None && _Has());
+            return (school.EndPoint == EndPoint.Frog3 && _Has());
         }
 
         public int TestPhotos(School school)
@@ -167,7 +167,7 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
         /// </summary>
         public bool Has(School school)
         {
-            return (school.EndPoint == EndPoint.None && _Has());
+            return (school.EndPoint == EndPoint.Frog3 && _Has());
         }
 
         public int TestPhotos(School school)
