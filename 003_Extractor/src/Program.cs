@@ -1,4 +1,4 @@
-using GroupCallExtractorLibrary;
+using PASSExtractorLibrary;
 
 namespace Extractor
 {

@@ -63,6 +63,19 @@ namespace PASSExtractorLibrary
             return succeeds;
         }
 
+        /// <summary>
+        /// PASS needs no steps before or after a school is configured.
+        /// </summary>
+        public override bool PreConfiguration(School school)
+        {
+            return true;
+        }
+
+        public override bool PostConfiguration(School school)
+        {
+            return true;
+        }
+
         public override string OAuthPublicKey()
         {
             return "YOUR_OAUTH_PUBLIC_KEY";
@@ -95,15 +108,15 @@ namespace PASSExtractorLibrary
 
         public override FrogExtractorLibrary.ReleaseStatus ReleaseStatus()
         {
-            return FrogExtractorLibrary.ReleaseStatus.Live;
+            return FrogExtractorLibrary.ReleaseStatus.Release;
         }
 
         /// <summary>
-        /// Returns an empty School object with no data read from the database.
+        /// Returns an empty SchoolIdentity object with no data read from the database.
         /// </summary>
-        public override FrogExtractorLibrary.Data.School SchoolInfo(School school)
+        public override FrogExtractorLibrary.Data.SchoolIdentity SchoolInfo(School school)
         {
-            return new FrogExtractorLibrary.Data.School();
+            return new FrogExtractorLibrary.Data.SchoolIdentity();
         }
 
         public override FrogExtractorLibrary.Gateways.AdminGateway Admin()
@@ -167,6 +180,11 @@ namespace PASSExtractorLibrary
         public override FrogExtractorLibrary.Gateways.DocumentsGateway Documents()
         {
             return PASSExtractorLibrary.Gateways.DocumentsGateway.Instance(this);
+        }
+
+        public override FrogExtractorLibrary.Gateways.ExamTimetableGateway ExamTimetables()
+        {
+            return PASSExtractorLibrary.Gateways.ExamTimetableGateway.Instance(this);
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 using FrogExtractorLibrary.Data;
 using FrogExtractorLibrary.Gateways;
 using FrogExtractorLibrary.Settings;
+using System;
+using System.Collections.Generic;
 
 namespace PASSExtractorLibrary.Gateways
 {
@@ -33,6 +35,11 @@ namespace PASSExtractorLibrary.Gateways
         protected override bool _Has()
         {
             return false;
+        }
+
+        protected override List<Address> _Extract(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,11 @@
 using FrogExtractorLibrary.Data;
-using FrogExtractorLibrary.Extractor;
+using FrogExtractorLibrary.Extractors;
 using FrogExtractorLibrary.Gateways;
 using FrogExtractorLibrary.Logs;
 using FrogExtractorLibrary.Settings;
 using PASSExtractorLibrary.Gateways.Documents;
+using System;
+using System.Collections.Generic;
 
 namespace PASSExtractorLibrary.Gateways
 {
@@ -47,6 +49,21 @@ namespace PASSExtractorLibrary.Gateways
         protected override bool _HasByStudents()
         {
             return false;
+        }
+
+        protected override List<Document> _ExtractDocuments(FrogExtractorLibrary.Settings.School school, DateTime from_date, DateTime to_date, List<object> categories, List<object> year_groups)
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override List<Document> _ExtractDocumentsByStudent(FrogExtractorLibrary.Settings.School school, string student_id, DateTime from_date, DateTime to_date, List<string> categories)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override bool SaveDocumentLocally(Document document)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,5 +1,7 @@
 using FrogExtractorLibrary.Gateways;
 using PASSExtractorLibrary.Gateways.Gradesets;
+using System;
+using System.Collections.Generic;
 
 namespace PASSExtractorLibrary.Gateways
 {
@@ -43,6 +45,11 @@ namespace PASSExtractorLibrary.Gateways
         protected override bool _Has()
         {
             return false;
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Gradeset> _Extract(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
         }
     }
 }

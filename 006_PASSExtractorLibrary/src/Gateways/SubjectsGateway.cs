@@ -1,4 +1,3 @@
-using DynamicVisitors;
 using FrogExtractorLibrary;
 using FrogExtractorLibrary.Data;
 using FrogExtractorLibrary.Settings;
@@ -55,8 +54,8 @@ namespace PASSExtractorLibrary.Gateways
             List<Subject> results = new List<Subject>();
 
             // The table name is built from the "schoolcode" custom setting, so each school reads
-            // its own prefixed table; @academicyear is expected to be bound by PASSClient.RunSQL.
-            DataTable data = (ClientFactory.Instance().Build(school) as PASSClient).RunSQL(
+            // its own prefixed table; @academicyear is expected to be bound by Client.RunSQL.
+            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
                 "SELECT DISTINCT SUBJECT_CODE, SUBJECT_DESCRIPTION, SUBJECT_CATEGORY, SUBJECT_FACULTY, SUBJECT_DEPARTMENT, SUBJECT_HEAD, SUBJECT_HEAD_NAME FROM "
                     + school.CustomSettings["schoolcode"] + "_AC_SUBJECT_SETS WHERE ACADEMIC_YEAR = @academicyear;"
                 );
@@ -76,7 +75,7 @@ namespace PASSExtractorLibrary.Gateways
 
             // Reads the all-years table with no year filter, so subjects no longer taught are
             // included alongside current ones.
-            DataTable data = (ClientFactory.Instance().Build(school) as PASSClient).RunSQL(
+            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
                 "SELECT DISTINCT SUBJECT_CODE, SUBJECT_DESCRIPTION, SUBJECT_CATEGORY, SUBJECT_FACULTY, SUBJECT_DEPARTMENT, SUBJECT_HEAD, SUBJECT_HEAD_NAME FROM "
                     + school.CustomSettings["schoolcode"] + "_AC_SUBJECT_SETS_ALL_YEARS"
                 );

@@ -1,4 +1,3 @@
-using DynamicVisitors;
 using FrogExtractorLibrary;
 using FrogExtractorLibrary.Gateways.Timetables;
 using FrogExtractorLibrary.Settings;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace PASSExtractorLibrary.Gateways.Attendance
 {
     /// <summary>
@@ -35,6 +38,16 @@ namespace PASSExtractorLibrary.Gateways.Attendance
         protected override bool _HasLesson()
         {
             return false;
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Attendance.Code> _ExtractRegistration(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Attendance.Code> _ExtractLesson(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace PASSExtractorLibrary.Gateways.Attendance
 {
     /// <summary>
@@ -41,6 +44,21 @@ namespace PASSExtractorLibrary.Gateways.Attendance
         protected override bool _HasSummary()
         {
             return false;
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Attendance.Registration> _ExtractByDates(FrogExtractorLibrary.Settings.School school, DateTime from, DateTime to)
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Attendance.Registration> _ExtractLatest(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Attendance.Summary> _ExtractSummary(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
         }
     }
 }

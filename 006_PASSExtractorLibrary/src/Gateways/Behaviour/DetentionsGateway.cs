@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace PASSExtractorLibrary.Gateways.Behaviour
 {
     /// <summary>
@@ -30,6 +33,11 @@ namespace PASSExtractorLibrary.Gateways.Behaviour
         protected override bool _Has()
         {
             return false;
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Behaviours.Detention> _Extract(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace PASSExtractorLibrary.Gateways.Behaviour
 {
     /// <summary>
@@ -35,6 +38,16 @@ namespace PASSExtractorLibrary.Gateways.Behaviour
         protected override bool _HasLatest()
         {
             return false;
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Behaviours.Negative> _ExtractByDates(FrogExtractorLibrary.Settings.School school, DateTime from, DateTime to)
+        {
+            throw new NotImplementedException();
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Behaviours.Negative> _ExtractLatest(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
         }
     }
 }

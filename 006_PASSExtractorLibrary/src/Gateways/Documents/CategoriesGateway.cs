@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace PASSExtractorLibrary.Gateways.Documents
 {
     /// <summary>
@@ -30,6 +33,11 @@ namespace PASSExtractorLibrary.Gateways.Documents
         protected override bool _Has()
         {
             return false;
+        }
+
+        protected override List<FrogExtractorLibrary.Data.Documents.Category> _Extract(FrogExtractorLibrary.Settings.School school)
+        {
+            throw new NotImplementedException();
         }
     }
 }
