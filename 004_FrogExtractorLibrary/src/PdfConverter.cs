@@ -119,7 +119,7 @@ namespace FrogExtractorLibrary
             // Quitting first stops a second Word process from being left running when Start is
             // called again.
             Quit();
-            word = (Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+            word = new Application();
             decimal version;
             // If the version string does not parse, version stays 0 and the check below rejects
             // it.

@@ -1,6 +1,5 @@
 using FrogExtractorLibrary.Data;
 using FrogExtractorLibrary.Data.Documents;
-using FrogExtractorLibrary.Utilities;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using FrogExtractorLibrary.Data;
 using FrogExtractorLibrary.Settings;
-using FrogExtractorLibrary.Utilities;
 
 namespace VelmeRia.Classes
 {

@@ -1,4 +1,3 @@
-using VelmeRia.Classes.Diagnostics;
 using VelmeRia.Controls.Dialogs;
 using VelmeRia.Controls.Diagnostic;
 using System;

@@ -120,7 +120,7 @@ namespace VelmeRia.Controls
         /// time, the school Guid (all zeros when school is null), the type left-aligned in 9
         /// characters, then the message. For example, a 4-letter type gets 5 trailing spaces.
         /// </summary>
-        public void Log(School school, LogType type, string message)
+        public void Log(FrogExtractorLibrary.Settings.School school, LogType type, string message)
         {
             this.LogWindow.AppendText(string.Format("{0} {1} {2,-9} {3}\r\n",
                 DateTime.Now.ToString("s"),

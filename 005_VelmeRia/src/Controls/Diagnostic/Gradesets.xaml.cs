@@ -6,7 +6,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using FrogExtractorLibrary.Extractors;
-using FrogExtractorLibrary.Shared;
 using FrogExtractorLibrary.Logs;
 using FrogExtractorLibrary.TreeNodes;
 using FrogExtractorLibrary.Data;

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using FrogExtractorLibrary.Diagnostics;
-using FrogExtractorLibrary.Shared;
 using FrogExtractorLibrary.Data;
 using FrogExtractorLibrary.TreeNodes;
 using FrogExtractorLibrary.Data.Groups;
@@ -121,9 +120,9 @@ namespace VelmeRia.Controls.Diagnostic
 
         private void BuildMembershipDictionary()
         {
-            BuildMembershipDictionary(GroupType.Houses, Backend.TestsBasic.TestExtractGroupMembersHouse, Backend.TestsBasic.GroupmembersHouse);
-            BuildMembershipDictionary(GroupType.Others, Backend.TestsBasic.TestExtractGroupMembersOther, Backend.TestsBasic.GroupmembersOther);
-            BuildMembershipDictionary(GroupType.Registrations, Backend.TestsBasic.TestExtractGroupMembersRegistration, Backend.TestsBasic.GroupmembersRegistration);
+            BuildMembershipDictionary(GroupType.House, Backend.TestsBasic.TestExtractGroupMembersHouse, Backend.TestsBasic.GroupmembersHouse);
+            BuildMembershipDictionary(GroupType.Other, Backend.TestsBasic.TestExtractGroupMembersOther, Backend.TestsBasic.GroupmembersOther);
+            BuildMembershipDictionary(GroupType.Registration, Backend.TestsBasic.TestExtractGroupMembersRegistration, Backend.TestsBasic.GroupmembersRegistration);
             BuildMembershipDictionary(GroupType.Teaching, Backend.TestsBasic.TestExtractGroupMembersTeaching, Backend.TestsBasic.GroupmembersTeaching);
             BuildMembershipDictionary(GroupType.Year, Backend.TestsBasic.TestExtractGroupMembersYear, Backend.TestsBasic.GroupmembersYear);
         }
@@ -163,9 +162,9 @@ namespace VelmeRia.Controls.Diagnostic
         {
             statusWindow.Update("Please Wait...", "Adding Nodes");
 
-            BuildNodes(GroupType.Houses, Backend.TestsBasic.TestExtractGroupHouse, Backend.TestsBasic.GroupsHouse.Values.Cast<Group>().ToList());
-            BuildNodes(GroupType.Others, Backend.TestsBasic.TestExtractGroupOther, Backend.TestsBasic.GroupsOther.Values.Cast<Group>().ToList());
-            BuildNodes(GroupType.Registrations, Backend.TestsBasic.TestExtractGroupRegistration, Backend.TestsBasic.GroupsRegistration.Values.Cast<Group>().ToList());
+            BuildNodes(GroupType.House, Backend.TestsBasic.TestExtractGroupHouse, Backend.TestsBasic.GroupsHouse.Values.Cast<Group>().ToList());
+            BuildNodes(GroupType.Other, Backend.TestsBasic.TestExtractGroupOther, Backend.TestsBasic.GroupsOther.Values.Cast<Group>().ToList());
+            BuildNodes(GroupType.Registration, Backend.TestsBasic.TestExtractGroupRegistration, Backend.TestsBasic.GroupsRegistration.Values.Cast<Group>().ToList());
             BuildNodes(GroupType.Teaching, Backend.TestsBasic.TestExtractGroupTeaching, Backend.TestsBasic.GroupsTeaching.Values.Cast<Group>().ToList());
             BuildNodes(GroupType.Year, Backend.TestsBasic.TestExtractGroupYear, Backend.TestsBasic.GroupsYear.Values.Cast<Group>().ToList());
         }

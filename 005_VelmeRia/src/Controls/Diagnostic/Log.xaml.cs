@@ -22,7 +22,7 @@ namespace VelmeRia.Controls.Diagnostic
         /// A null school is shown with an all-zero GUID, so every line keeps the same three-field
         /// layout, e.g. "[type] 00000000-0000-0000-0000-000000000000 message".
         /// </summary>
-        public void ConsoleMessage(School school, LogType type, string message)
+        public void ConsoleMessage(FrogExtractorLibrary.Settings.School school, LogType type, string message)
         {
             AppendConsoleLine(string.Format("[{0}] {1} {2}", type, (school == null) ? Guid.Empty.ToString() : school.Guid.ToString(), message));
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using FrogExtractorLibrary.Shared;
 using System.Windows.Data;
 using System.Globalization;
 using FrogExtractorLibrary.Data.Users;
@@ -124,7 +123,7 @@ namespace VelmeRia.Controls.Diagnostic
                 return;
             }
 
-            foreach (Relationships.Parents sp in Backend.TestsBasic.ParentRelationships)
+            foreach (FrogExtractorLibrary.Data.Users.Relationships.Parents sp in Backend.TestsBasic.ParentRelationships)
             {
                 if (!parentsStudentsLinks.ContainsKey(sp.ParentId))
                 {

@@ -12,7 +12,7 @@ using System.Windows.Media.Imaging;
 
 namespace VelmeRia.Controls.Diagnostic
 {
-    public partial class Photos : VelmeRia.Controls.Diagnostic.DiagnosticsTab
+    public partial class Photos : DiagnosticsTab
     {
         /// <summary>
         /// Staff and pupil photos are kept apart. A staff Id and a pupil Id that coincide then each

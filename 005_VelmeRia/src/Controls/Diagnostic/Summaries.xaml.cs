@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace VelmeRia.Controls.Diagnostic
 {
-    public partial class Summaries : VelmeRia.Controls.Diagnostic.DiagnosticsTab
+    public partial class Summaries : DiagnosticsTab
     {
         /// <summary>
         /// These collections are reused across refreshes and emptied at the start of each load.

@@ -10,7 +10,6 @@ using FrogExtractorLibrary.Diagnostics;
 using FrogExtractorLibrary.Logs;
 //Base
 using VelmeRia.Controls;
-using VelmeRia.Controls._Base;
 
 namespace VelmeRia.Controls.Diagnostic
 {
@@ -104,7 +103,7 @@ namespace VelmeRia.Controls.Diagnostic
                 // The finally block always logs the tally and re-enables the UI, whether the run
                 // finished, was aborted or threw. For example, 7 passes of 10 checks logs
                 // "Complete: 7/10".
-                Backend.LogMessage(null, LogType.Success, string.Format("Complete: {0}/{1}", Backend.TestsAdvanced.TotalSuccess, Backend.TestsAdvanced.Count));
+                Backend.LogMessage(null, LogType.Info, string.Format("Complete: {0}/{1}", Backend.TestsAdvanced.TotalSuccess, Backend.TestsAdvanced.Count));
                 SetUiState(true);
             }
         }
@@ -155,16 +154,16 @@ namespace VelmeRia.Controls.Diagnostic
                 case TestResult.Fail:
                     colour = Color.FromArgb(255, 168, 123, 123);
                     break;
-                case TestResult.Success:
+                case TestResult.Pass:
                     colour = Color.FromArgb(255, 123, 168, 123);
                     break;
-                case TestResult.Sucked:
+                case TestResult.NA:
                     colour = Color.FromArgb(255, 168, 168, 123);
                     break;
-                case TestResult.Forced:
+                case TestResult.Testing:
                     colour = Color.FromArgb(255, 69, 104, 69);
                     break;
-                case TestResult.NotRun:
+                case TestResult.Untested:
                     colour = Color.FromArgb(255, 224, 224, 224);
                     break;
             }
@@ -298,8 +297,8 @@ namespace VelmeRia.Controls.Diagnostic
             TestComponent selected_component = data_grid_tests.SelectedItem as TestComponent;
             menu_view_exception.IsEnabled = selected_component != null && selected_component.HasException();
             // View Data can be enabled for a test that has not succeeded. The click handler also
-            // requires Success, so the menu item then does nothing.
-            menu_view_data.IsEnabled = selected_component != null && selected_component.Category == TestCategory.Data;
+            // requires Pass, so the menu item then does nothing.
+            menu_view_data.IsEnabled = selected_component != null && selected_component.Category == TestCategory.Extract;
             menu_reset_test.IsEnabled = selected_component != null;
         }
 
@@ -307,10 +306,10 @@ namespace VelmeRia.Controls.Diagnostic
         {
             TestComponent selected_component = data_grid_tests.SelectedItem as TestComponent;
             if (selected_component != null &&
-                selected_component.Result == TestResult.Success &&
-                selected_component.Category == TestCategory.Data)
+                selected_component.Result == TestResult.Pass &&
+                selected_component.Category == TestCategory.Extract)
             {
-                // The Data category is assumed to mean the component is a TestComponent_Extract.
+                // The Extract category is assumed to mean the component is a TestComponent_Extract.
                 ICollection collection = (selected_component as TestComponent_Extract).Collection;
                 // For a dictionary, only its values are passed to the browser. The keys are
                 // dropped.

@@ -7,7 +7,6 @@ using FrogExtractorLibrary;
 using FrogExtractorLibrary.Extractors;
 using FrogExtractorLibrary.Settings;
 
-using LanroMex.Classes;
 
 namespace VelmeRia.Controls.Dialogs
 {
@@ -21,7 +20,7 @@ namespace VelmeRia.Controls.Dialogs
         SchTasks.Folder folder;
         string commandLine;
         SchoolSchedule schedule;
-        School school;
+        FrogExtractorLibrary.Settings.School school;
 
 
         public ScheduleTask()
@@ -50,7 +49,7 @@ namespace VelmeRia.Controls.Dialogs
         {
             this.schedule = schedule;
         }
-        public void SetSchool(School school)
+        public void SetSchool(FrogExtractorLibrary.Settings.School school)
         {
             this.school = school;
         }

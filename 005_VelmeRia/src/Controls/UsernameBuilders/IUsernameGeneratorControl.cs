@@ -1,6 +1,5 @@
 using VelmeRia.Classes;
 using FrogExtractorLibrary.Settings;
-using FrogExtractorLibrary.Utilities;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -46,7 +46,7 @@ namespace VelmeRia.Controls.Dialogs.Extracts
             {
                 TurnOn();
                 // A date type other than SPECIFIC is shown as Last.
-                if (controller.Extractors().ParseDateType(schedule.Behaviour.DateType) == ExtractDateType.SPECIFIC)
+                if (controller.Extractors().ParseDateType(schedule.Behaviour.DateType) == ExtractDateType.Specific)
                 {
                     // Checking the radio raises radSpecific_Checked, which enables the date
                     // pickers.
@@ -81,7 +81,7 @@ namespace VelmeRia.Controls.Dialogs.Extracts
                 if (radSpecific.IsChecked == true)
                 {
                     // Specific
-                    schedule.Behaviour.DateType = controller.Extractors().ConvertDateType(ExtractDateType.SPECIFIC);
+                    schedule.Behaviour.DateType = controller.Extractors().ConvertDateType(ExtractDateType.Specific);
                     // Both pickers must hold a date, which TurnOn ensures by filling empty ones.
                     schedule.Behaviour.SpecificFrom = (DateTime)dpFrom.SelectedDate;
                     schedule.Behaviour.SpecificTo = (DateTime)dpTo.SelectedDate;
@@ -89,7 +89,7 @@ namespace VelmeRia.Controls.Dialogs.Extracts
                 else
                 {
                     // Last
-                    schedule.Behaviour.DateType = controller.Extractors().ConvertDateType(ExtractDateType.LAST);
+                    schedule.Behaviour.DateType = controller.Extractors().ConvertDateType(ExtractDateType.Last);
                     schedule.Behaviour.LastDate = controller.Extractors().ConvertDateLast(cmbDateLast.Get());
                     // Last mode also stores a concrete range: from the chosen period back to the
                     // moment of saving.
