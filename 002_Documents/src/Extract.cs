@@ -16,6 +16,7 @@ using FrogExtractorLibrary.Logs;
 using FrogExtractorLibrary.Settings;
 using FrogExtractorLibrary.Data.Users;
 using FrogExtractorLibrary;
+using Controller = PASSExtractorLibrary.Controller;
 
 namespace Documents
 {
@@ -455,22 +456,22 @@ namespace Documents
         {
             if(console_logger == null)
             {
-                console_logger = Controller.Instance.Logs().ConsoleGateway().Log(LogType.info);
+                console_logger = Controller.Instance.Logs().ConsoleGateway().Log(LogType.Info);
             }
-            this.console_logger.Log(school, LogType.info, message);
-            Controller.Instance.DocumentsFileLog.Log(school, LogType.info, message);
+            this.console_logger.Log(school, LogType.Info, message);
+            Controller.Instance.DocumentsFileLog.Log(school, LogType.Info, message);
         }
         public void LogError(string message)
         {
             if (console_logger_error == null)
             {
-                console_logger_error = Controller.Instance.Logs().ConsoleGateway().Log(LogType.error);
+                console_logger_error = Controller.Instance.Logs().ConsoleGateway().Log(LogType.Error);
             }
-            this.console_logger_error.Log(school, LogType.error, message);
+            this.console_logger_error.Log(school, LogType.Error, message);
             // Errors are written to the error file log at info level and to the main file log at
             // error level.
-            Controller.Instance.DocumentsErrorsFileLog.Log(school, LogType.info, message);
-            Controller.Instance.DocumentsFileLog.Log(school, LogType.error, message);
+            Controller.Instance.DocumentsErrorsFileLog.Log(school, LogType.Info, message);
+            Controller.Instance.DocumentsFileLog.Log(school, LogType.Error, message);
         }
         /// <summary>
         /// Quits Word and deletes every file left in the Documents folder. Each file failure is

@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using FrogExtractorLibrary;
 using System.Reflection;
+using Controller = PASSExtractorLibrary.Controller;
 
 namespace Documents
 {
