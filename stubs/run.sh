@@ -45,7 +45,6 @@ for port in $ports; do
 done
 for p in "${PIDS[@]}"; do kill -0 "$p" 2>/dev/null || { echo "a stand-in stopped; see $RUN/*.log"; exit 1; }; done
 
-cd "$RUN"
 MONO_IOMAP=all MONO_REGISTRY_PATH=$REG mono --debug "$PROGRAM" "$@"
 rc=$?
 echo "--- exit code $rc"

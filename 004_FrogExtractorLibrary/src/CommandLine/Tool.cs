@@ -220,8 +220,12 @@ namespace FrogExtractorLibrary.CommandLine
                     // create basic export
                     foreach (School school in schools)
                     {
-                        // GetCurrent picks the exporter configured for each school separately.
-                        controller.Exporters().RunBasicExport(controller.Exporters().GetCurrent(school), school);
+                        // GetCurrent picks the exporter configured for each school separately. The
+                        // upload goes inside an extract session of its own, as in a scheduled extract.
+                        Exporters.IExporterGateway exporter = controller.Exporters().GetCurrent(school);
+                        controller.Logs().LogInfo(school, exporter.PreNewExtract(school, new SchoolSchedule()));
+                        controller.Exporters().RunBasicExport(exporter, school);
+                        controller.Logs().LogInfo(school, exporter.PostNewExtract(school, null));
                     }
                 }
             }
