@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using FrogExtractorLibrary.Logs;
@@ -297,7 +298,9 @@ namespace FrogExtractorLibrary.Diagnostics
 							new TestComponents.CollectionCheckWrapper(
 								this.DataFields,
 								definitions.Checks[i].Destinations).Exists,
-							this.DataFields[definitions.Checks[i].Source])
+							this.DataFields[definitions.Checks[i].Source],
+							this.ComponentFields.Values.OfType<TestComponent_Extract>().FirstOrDefault(
+								test => test.Collection == this.DataFields[definitions.Checks[i].Source]))
 							.Execute));
 
 				foreach (string child in definitions.Checks[i].Children)
@@ -418,6 +421,9 @@ namespace FrogExtractorLibrary.Diagnostics
 					}
 					catch (Exception ex)
 					{
+						// The method runs by reflection, which wraps what it threw.
+						if (ex is TargetInvocationException && ex.InnerException != null)
+							ex = ex.InnerException;
 						message = string.Format(
 							"{0} Exception: {1}", this.name, ex.Message);
 						result = new TestResultObject(TestResult.Fail, message);
@@ -440,17 +446,20 @@ namespace FrogExtractorLibrary.Diagnostics
 			private string key;
 			private Func<string, bool> exists;
 			private ICollection collection;
+			private TestComponent source;
 
 			public CheckTestWrapper(
 				string name,
 				string key,
 				Func<string, bool> exists,
-				T collection)
+				T collection,
+				TestComponent source)
 			{
 				this.name = name;
 				this.key = key;
 				this.exists = exists;
 				this.collection = (ICollection)collection;
+				this.source = source;
 			}
 
 			public TestResultObject Execute()
@@ -460,8 +469,8 @@ namespace FrogExtractorLibrary.Diagnostics
 				int countTotal = 0;
 				string message = "";
 
-				// NOTE: If class is not loaded.
-				if (this.collection == null)
+				// NOTE: If class is not loaded (its extract test found nothing to load).
+				if (this.collection == null || (this.source != null && this.source.Result == TestResult.NA))
 				{
 					message = string.Format(
 						"{0} relationships are not loaded.", this.name);
