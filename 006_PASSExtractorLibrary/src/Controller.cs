@@ -63,17 +63,14 @@ namespace PASSExtractorLibrary
             return succeeds;
         }
 
-        /// <summary>
-        /// PASS needs no steps before or after a school is configured.
-        /// </summary>
         public override bool PreConfiguration(School school)
         {
-            return true;
+            throw new NotImplementedException();
         }
 
         public override bool PostConfiguration(School school)
         {
-            return true;
+            throw new NotImplementedException();
         }
 
         public override string OAuthPublicKey()
