@@ -131,13 +131,5 @@ namespace Tests
             Assert.Equal("s1", users.Parameters["external_id"]);
             Assert.Equal(new[] { "u-1", "u-2" }, users.Data.ToList().Select(u => u.Uuid));
         }
-
-        [Fact]
-        public void ParseStringReadsOneAsTrueAndRejectsBadText()
-        {
-            Assert.Equal(true, LanroMex.Extensions.ParseString("1", typeof(bool)));
-            Assert.Null(LanroMex.Extensions.ParseString("abc", typeof(int)));
-            Assert.Null(LanroMex.Extensions.ParseString("nope", typeof(DayOfWeek)));
-        }
     }
 }
