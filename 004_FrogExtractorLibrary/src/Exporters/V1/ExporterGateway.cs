@@ -142,36 +142,29 @@ namespace FrogExtractorLibrary.Exporters.V1
             Responses.LinkedDocumentExists exists = school.ApiServer.MakeRequest(exists_request);
             Check(exists.Status);
 
+            LanroMex.Fdp.Request.Objects.LinkedDocuments.LinkedDocument data = new LanroMex.Fdp.Request.Objects.LinkedDocuments.LinkedDocument();
+            data.ExternalId = document.Id;
+            data.Name = document.LocalFilename;
+            data.Description = document.Description;
+            data.DateCreatedExternal = document.LastModified;
+            data.DateUpdatedExternal = document.LastModified;
+            data.UserUuid = user_uuid;
+            data.CategoryUuid = category.Data.Uuid;
+            data.File.Mime = PdfConverter.PdfContentType;
+            data.File.Path = path;
+
             if (exists.Data.Exists == 1)
             {
                 Requests.LinkedDocuments.Update update = new Requests.LinkedDocuments.Update();
-                update.Data.ExternalId = document.Id;
-                update.Data.Name = document.LocalFilename;
-                update.Data.Description = document.Description;
-                update.Data.DateCreatedExternal = document.LastModified;
-                update.Data.DateUpdatedExternal = document.LastModified;
-                update.Data.UserUuid = user_uuid;
-                update.Data.CategoryUuid = category.Data.Uuid;
-                update.Data.File.Mime = PdfConverter.PdfContentType;
-                update.Data.File.Path = path;
-                Responses.LinkedDocument updated = school.ApiServer.MakeRequest(update);
-                Check(updated.Status);
+                update.Data = data;
+                Check(school.ApiServer.MakeRequest(update).Status);
 
                 return "Updated document " + document.LocalFilename + ".";
             }
 
             Requests.LinkedDocuments.Import import = new Requests.LinkedDocuments.Import();
-            import.Data.ExternalId = document.Id;
-            import.Data.Name = document.LocalFilename;
-            import.Data.Description = document.Description;
-            import.Data.DateCreatedExternal = document.LastModified;
-            import.Data.DateUpdatedExternal = document.LastModified;
-            import.Data.UserUuid = user_uuid;
-            import.Data.CategoryUuid = category.Data.Uuid;
-            import.Data.File.Mime = PdfConverter.PdfContentType;
-            import.Data.File.Path = path;
-            Responses.LinkedDocument imported = school.ApiServer.MakeRequest(import);
-            Check(imported.Status);
+            import.Data = data;
+            Check(school.ApiServer.MakeRequest(import).Status);
 
             return "Imported document " + document.LocalFilename + ".";
         }
