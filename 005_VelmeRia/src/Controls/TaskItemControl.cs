@@ -1,6 +1,5 @@
 using System;
 using VelmeRia.Classes;
-using FrogExtractorLibrary.Utilities;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;

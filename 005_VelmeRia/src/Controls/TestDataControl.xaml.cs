@@ -1,5 +1,4 @@
 using FrogExtractorLibrary;
-using FrogExtractorLibrary.Process;
 using FrogExtractorLibrary.Settings;
 using System;
 using System.Data;
