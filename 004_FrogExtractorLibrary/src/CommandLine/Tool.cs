@@ -221,11 +221,19 @@ namespace FrogExtractorLibrary.CommandLine
                     foreach (School school in schools)
                     {
                         // GetCurrent picks the exporter configured for each school separately. The
-                        // upload goes inside an extract session of its own, as in a scheduled extract.
-                        Exporters.IExporterGateway exporter = controller.Exporters().GetCurrent(school);
-                        controller.Logs().LogInfo(school, exporter.PreNewExtract(school, new SchoolSchedule()));
-                        controller.Exporters().RunBasicExport(exporter, school);
-                        controller.Logs().LogInfo(school, exporter.PostNewExtract(school, null));
+                        // upload goes inside an extract session of its own, as in a scheduled extract;
+                        // a school the platform refuses is logged and the next one goes on.
+                        try
+                        {
+                            Exporters.IExporterGateway exporter = controller.Exporters().GetCurrent(school);
+                            controller.Logs().LogInfo(school, exporter.PreNewExtract(school, new SchoolSchedule()));
+                            controller.Exporters().RunBasicExport(exporter, school);
+                            controller.Logs().LogInfo(school, exporter.PostNewExtract(school, null));
+                        }
+                        catch (Exception exception)
+                        {
+                            controller.Logs().LogError(school, exception.Message);
+                        }
                     }
                 }
             }
