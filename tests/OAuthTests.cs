@@ -40,6 +40,7 @@ namespace Tests
 
             Assert.False(string.IsNullOrEmpty(school.OAuthPublic));
             Assert.False(string.IsNullOrEmpty(school.OAuthPrivate));
+            Assert.Equal(0, school.ValidateOAuth(false).Code);
             Requests.Users.Search search = new Requests.Users.Search();
             search.Data.ExternalId = "s" + school.FrogIDPrefix(true) + "1001";
             var response = school.ApiServer.MakeRequest(search);
@@ -55,9 +56,7 @@ namespace Tests
             school.OAuthPrivate = "wrong";
             controller.Settings().Schools().InitApiServer(school);
 
-            Requests.Users.Search search = new Requests.Users.Search();
-            search.Data.ExternalId = "s" + school.FrogIDPrefix(true) + "1001";
-            ResponseException refused = Assert.Throws<ResponseException>(() => school.ApiServer.MakeRequest(search));
+            ResponseException refused = Assert.Throws<ResponseException>(() => school.ValidateOAuth(false));
             Assert.Contains("401", refused.Message);
         }
 

@@ -80,10 +80,10 @@ namespace Platform
 			{
 				case "users.search":
 				{
-					string externalId = need("external_id");
-					if (missing != null) return invalid();
+					// external_id filters the users; without it (ValidateOAuth) every user is listed
+					string externalId = call.Param("external_id");
 					var reply = new Reply();
-					foreach (var u in state.Read("users.txt").Where(r => r.Length >= 3 && Same(r[0], externalId)))
+					foreach (var u in state.Read("users.txt").Where(r => r.Length >= 3 && (string.IsNullOrEmpty(externalId) || Same(r[0], externalId))))
 						reply.Add("uuid", u[1], "external_id", u[0], "name", u[2]);
 					return reply;
 				}
