@@ -11,12 +11,28 @@ set -e
 work=$(mktemp -d)
 trap 'rm -rf "$work"' EXIT
 
-openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -sha256 \
+# Mono hands the listener's key to its TLS library as DER with each private number padded to full length,
+# which that library refuses where the padding leaves a needless leading zero byte: such a key is made again.
+# openssl -text lists a number's minimal DER bytes; fewer than the full length means a needless zero.
+full_length() {
+	openssl rsa -in "$1" -text -noout | awk '
+		/^[A-Za-z0-9]+:$/ { name = $1; next }
+		/^ / { gsub(/[ \t]/, ""); hex[name] = hex[name] $0; next }
+		{ name = "" }
+		END {
+			split("privateExponent 256 prime1 128 prime2 128 exponent1 128 exponent2 128 coefficient 128", w, " ")
+			for (i = 1; i < 12; i += 2) {
+				h = hex[w[i] ":"]; sub(/:$/, "", h)
+				if (split(h, b, ":") < w[i + 1]) exit 1
+			}
+		}'
+}
+until openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -sha256 \
 	-keyout "$work/key.pem" -out "$work/cert.pem" -subj "/CN=127.0.0.1" \
 	-addext "subjectAltName=IP:127.0.0.1,DNS:127.0.0.1,DNS:localhost" \
 	-addext "basicConstraints=critical,CA:TRUE" \
 	-addext "keyUsage=critical,digitalSignature,keyEncipherment,keyCertSign" \
-	-addext "extendedKeyUsage=serverAuth" 2>/dev/null
+	-addext "extendedKeyUsage=serverAuth" 2>/dev/null && full_length "$work/key.pem"; do :; done
 
 listener="${XDG_CONFIG_HOME:-$HOME/.config}/.mono/httplistener"
 mkdir -p "$listener"
