@@ -16,17 +16,25 @@ namespace Tests
         }
 
         [Fact]
-        public void RunExtractSendsTheSchoolsStudentsStaffAndGroupsToThePlatform()
+        public void RunExtractSendsTheSchoolsStudentsStaffAndGroupsToThePlatformInEachVersionsFormat()
         {
-            School school = Controller.Instance.Settings().Schools().Read(StandIns.Frog3School);
+            foreach (System.Guid guid in new[] { StandIns.Frog3School, StandIns.IAmLearningSchool, StandIns.FrogOSSchool })
+            {
+                School school = Controller.Instance.Settings().Schools().Read(guid);
+                Controller.Instance.RunExtract(school, school.Schedules.GetByKey("daily"));
+            }
 
-            Controller.Instance.RunExtract(school, school.Schedules.GetByKey("daily"));
-
+            // V1 (Frog3, http)
             string received = File.ReadAllText(standIns.Received(StandIns.Frog3School, "throw.xml"));
-            Assert.Contains("Alice", received);
+            Assert.Contains("<Forename>Alice</Forename>", received);
             Assert.Contains("Adams", received);
             Assert.Contains("Smith", received);
             Assert.Contains("7Ma1", received);
+            // V3 (IAmLearning, http) and V2 (FrogOS, https): V2 writes each student's username after the MIS id
+            Assert.Matches("<Student ID=\"s123/4567/1001\" Status=\"Active\">\\s*<MISId>1001</MISId>\\s*<ForenameLegal>Alice</ForenameLegal>",
+                File.ReadAllText(standIns.Received(StandIns.IAmLearningSchool, "throw.xml")));
+            Assert.Matches("<Student ID=\"s123/4567/1001\" Status=\"Active\">\\s*<MISId>1001</MISId>\\s*<Username />\\s*<ForenameLegal>Alice</ForenameLegal>",
+                File.ReadAllText(standIns.Received(StandIns.FrogOSSchool, "throw.xml")));
         }
     }
 }
