@@ -3,16 +3,13 @@
 //
 // Usage:
 //   mono Platform.exe --port 8480 [--https-port 8443] --state <dir>
-//                     [--consumer-key K] [--consumer-secret S] [--seed <dir>] [--host 127.0.0.1]
+//                     [--seed <dir>]
 //   --port <n>            plain http port (default 8480)
 //   --https-port <n>      also listen with https on this port; Mono's HttpListener takes the certificate from
 //                         ~/.config/.mono/httplistener/<n>.cer and <n>.pvk, installed by trust-cert.sh
 //   --state <dir>         folder holding the stand-in's state (created; default ./platform-state)
-//   --consumer-key <K>    the one OAuth consumer known (default YOUR_OAUTH_PUBLIC_KEY)
-//   --consumer-secret <S> its secret (default YOUR_OAUTH_SECRET_KEY)
 //   --seed <dir>          folder with users.txt, tokens.txt, schools.txt copied into a new state
 //                         (default: the folder of Platform.exe, where the build copies them)
-//   --host <address>      address to listen on (default 127.0.0.1)
 // Paths: /api/2/?fmt=Xml&method=<name> (API), /api/2/oauth1.php/request-token, /app/oauthconsent?oauth_token=..,
 // /api/2/oauth1.php/access-token. It runs until killed; "Platform listening" on stdout says it is ready.
 using System;
@@ -28,8 +25,8 @@ namespace Platform
 	class Program
 	{
 		static State state;
-		static string consumerKey = "YOUR_OAUTH_PUBLIC_KEY";
-		static string consumerSecret = "YOUR_OAUTH_SECRET_KEY";
+		// the one OAuth consumer known, and its secret
+		const string consumerKey = "YOUR_OAUTH_PUBLIC_KEY", consumerSecret = "YOUR_OAUTH_SECRET_KEY";
 		static readonly Dictionary<string, RequestToken> requestTokens = new Dictionary<string, RequestToken>();
 
 		class RequestToken
@@ -40,7 +37,8 @@ namespace Platform
 		static int Main(string[] args)
 		{
 			int port = 8480, httpsPort = 0;
-			string stateDir = "platform-state", host = "127.0.0.1";
+			string stateDir = "platform-state";
+			const string host = "127.0.0.1";
 			string seedDir = Path.GetDirectoryName(typeof(Program).Assembly.Location);
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
@@ -50,10 +48,7 @@ namespace Platform
 					case "--port": port = int.Parse(v); break;
 					case "--https-port": httpsPort = int.Parse(v); break;
 					case "--state": stateDir = v; break;
-					case "--consumer-key": consumerKey = v; break;
-					case "--consumer-secret": consumerSecret = v; break;
 					case "--seed": seedDir = v; break;
-					case "--host": host = v; break;
 					default: Console.Error.WriteLine("Unknown option " + args[i]); return 2;
 				}
 			}

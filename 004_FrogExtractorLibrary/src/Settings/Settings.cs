@@ -285,7 +285,6 @@ namespace FrogExtractorLibrary.Settings
             this.PhotosStaff = new SchoolLogsExport();
             this.PhotosStudents = new SchoolLogsExport();
             this.Documents = new SchoolLogsExport();
-            this.DocumentCategories = new SchoolLogsExport();
         }
     }
 

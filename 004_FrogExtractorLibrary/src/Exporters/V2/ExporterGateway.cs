@@ -1,12 +1,7 @@
-using FrogExtractorLibrary.Data.Users;
-using FrogExtractorLibrary.Settings;
-using System.IO;
-
 namespace FrogExtractorLibrary.Exporters.V2
 {
     /// <summary>
-    /// Exporter for FrogOS: sends the several files the V2 extractor writes per section, and
-    /// prefixes photo ids with the user kind the way the V2 extract writes user ids.
+    /// Exporter for FrogOS: sends the several files the V2 extractor writes per section.
     /// </summary>
     public class ExporterGateway : V1.ExporterGateway
     {
@@ -29,23 +24,6 @@ namespace FrogExtractorLibrary.Exporters.V2
         public override bool ExportAsMultipleFiles()
         {
             return true;
-        }
-
-        /// <summary>
-        /// "s" for students, "t" for teaching staff and "n" for other staff, then the school prefix
-        /// and the MIS id. Photos of students are saved under Photos\Students; a member of staff is
-        /// teaching when the platform knows the "t" id.
-        /// </summary>
-        protected override string PhotoExternalId(School school, Photo photo)
-        {
-            string id = school.FrogIDPrefix(controller.IncludeFrogPrefix) + photo.Id;
-
-            if (new FileInfo(photo.LocalFilename).Directory.Name == "Students")
-            {
-                return "s" + id;
-            }
-
-            return (UserUuid(school, "t" + id) != null ? "t" : "n") + id;
         }
     }
 }

@@ -1,8 +1,7 @@
 namespace FrogExtractorLibrary.Exporters.V3
 {
     /// <summary>
-    /// Exporter for IAmLearning: one file per section, as the V3 extractor writes them, and photo
-    /// ids as in V2.
+    /// Exporter for IAmLearning: one file per section, as the V3 extractor writes them.
     /// </summary>
     public class ExporterGateway : V2.ExporterGateway
     {
