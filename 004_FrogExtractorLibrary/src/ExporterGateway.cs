@@ -259,7 +259,7 @@ namespace FrogExtractorLibrary
         }
 
         /// <summary>
-        /// Sends throw.xml tagged as the Empty extract type; success and failure times are set on
+        /// Sends throw.xml tagged as the Throw extract type; success and failure times are set on
         /// mutually exclusive paths.
         /// </summary>
         void BasicExport(IExporterGateway exporter_gateway, School school)

@@ -18,7 +18,7 @@ namespace FrogExtractorLibrary.Gateways
 
         public bool Has(School school)
         {
-            // Addresses are offered only for MIS endpoints, even if the subclass reports support.
+            // Addresses are offered only for the Frog3 end point, even if the subclass reports support.
             return school.EndPoint == EndPoint.Frog3 && _Has();
         }
 

@@ -7,7 +7,7 @@ using System.Linq;
 namespace FrogExtractorLibrary.Gateways
 {
     /// <summary>
-    /// Base for gradeset sources, offered on both MIS and FrogOS endpoints.
+    /// Base for gradeset sources, offered on both Frog3 and FrogOS endpoints.
     /// </summary>
     public abstract class GradesetsGateway
     {

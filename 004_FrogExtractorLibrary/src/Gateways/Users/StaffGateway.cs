@@ -42,7 +42,7 @@ namespace FrogExtractorLibrary.Gateways.Users
 
         public bool HasSupplyTeachers(School school)
         {
-            // Supply teachers are offered only when the school's end point is None or FrogOS,
+            // Supply teachers are offered only when the school's end point is Frog3 or FrogOS,
             // whatever the subclass reports.
             return (school.EndPoint == EndPoint.Frog3 || school.EndPoint == EndPoint.FrogOS) && _HasSupplyTeachers();
         }

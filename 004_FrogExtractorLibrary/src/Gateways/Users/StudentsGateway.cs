@@ -100,7 +100,7 @@ namespace FrogExtractorLibrary.Gateways.Users
 
         public bool HasPre(School school)
         {
-            // Pre-admission pupils are offered only for end points None or FrogOS.
+            // Pre-admission pupils are offered only for end points Frog3 or FrogOS.
             return (school.EndPoint == EndPoint.Frog3 || school.EndPoint == EndPoint.FrogOS) && _HasPre();
         }
 

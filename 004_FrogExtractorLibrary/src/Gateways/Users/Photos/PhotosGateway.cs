@@ -113,7 +113,7 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
         protected StaffGateway(Controller controller) : base(controller) { }
 
         /// <summary>
-        /// Staff photos are available only when the end point is None, a narrower rule than for
+        /// Staff photos are available only when the end point is Frog3, a narrower rule than for
         /// supply teachers.
         /// </summary>
         public bool Has(School school)
@@ -163,7 +163,7 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
         protected StudentsGateway(Controller controller) : base(controller) { }
 
         /// <summary>
-        /// Pupil photos are available only for end point None.
+        /// Pupil photos are available only for end point Frog3.
         /// </summary>
         public bool Has(School school)
         {
