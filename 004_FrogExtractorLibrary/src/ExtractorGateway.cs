@@ -177,7 +177,8 @@ namespace FrogExtractorLibrary
 
                 if (schedule.Behaviour.Extract)
                 {
-                    Window(schedule.Behaviour.DateType, schedule.Behaviour.LastDate, schedule.Behaviour.SpecificFrom, schedule.Behaviour.SpecificTo, current_year, out DateTime behaviour_from, out DateTime behaviour_to);
+                    DateTime behaviour_from, behaviour_to;
+                    Window(schedule.Behaviour.DateType, schedule.Behaviour.LastDate, schedule.Behaviour.SpecificFrom, schedule.Behaviour.SpecificTo, current_year, out behaviour_from, out behaviour_to);
                     Section(extractor, extract, schedule, exporter, ExtractType.Behaviour, "behaviour.xml", school.Logs.Behaviour, xwriter =>
                     {
                         Gateways.Behaviour.NegativeGateway negative = controller.Behaviour().Negative();
@@ -197,7 +198,8 @@ namespace FrogExtractorLibrary
 
                 if (schedule.AttendanceReg.Extract)
                 {
-                    Window(schedule.AttendanceReg.DateType, schedule.AttendanceReg.LastDate, schedule.AttendanceReg.SpecificFrom, schedule.AttendanceReg.SpecificTo, current_year, out DateTime reg_from, out DateTime reg_to);
+                    DateTime reg_from, reg_to;
+                    Window(schedule.AttendanceReg.DateType, schedule.AttendanceReg.LastDate, schedule.AttendanceReg.SpecificFrom, schedule.AttendanceReg.SpecificTo, current_year, out reg_from, out reg_to);
                     Section(extractor, extract, schedule, exporter, ExtractType.Attendance_Reg, "attendance_reg.xml", school.Logs.AttendanceRegistration, xwriter =>
                     {
                         Gateways.Attendance.CodesGateway codes = controller.Attendance().Codes();
@@ -217,7 +219,8 @@ namespace FrogExtractorLibrary
 
                 if (schedule.AttendanceLes.Extract)
                 {
-                    Window(schedule.AttendanceLes.DateType, schedule.AttendanceLes.LastDate, schedule.AttendanceLes.SpecificFrom, schedule.AttendanceLes.SpecificTo, current_year, out DateTime lesson_from, out DateTime lesson_to);
+                    DateTime lesson_from, lesson_to;
+                    Window(schedule.AttendanceLes.DateType, schedule.AttendanceLes.LastDate, schedule.AttendanceLes.SpecificFrom, schedule.AttendanceLes.SpecificTo, current_year, out lesson_from, out lesson_to);
                     Section(extractor, extract, schedule, exporter, ExtractType.Attendance_Lesson, "attendance_lesson.xml", school.Logs.AttendanceLesson, xwriter =>
                     {
                         Gateways.Attendance.CodesGateway codes = controller.Attendance().Codes();
@@ -237,7 +240,8 @@ namespace FrogExtractorLibrary
 
                 if (schedule.Assessment.Extract)
                 {
-                    Window(schedule.Assessment.DateType, schedule.Assessment.LastDate, schedule.Assessment.SpecificFrom, schedule.Assessment.SpecificTo, current_year, out DateTime assessment_from, out DateTime assessment_to);
+                    DateTime assessment_from, assessment_to;
+                    Window(schedule.Assessment.DateType, schedule.Assessment.LastDate, schedule.Assessment.SpecificFrom, schedule.Assessment.SpecificTo, current_year, out assessment_from, out assessment_to);
                     Section(extractor, extract, schedule, exporter, ExtractType.Assessment, "assessment_base.xml", school.Logs.Assessment, xwriter =>
                     {
                         Gateways.AssessmentGateway assessment = controller.Assessment();

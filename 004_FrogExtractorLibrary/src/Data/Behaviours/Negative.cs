@@ -7,13 +7,37 @@ namespace FrogExtractorLibrary.Data.Behaviours
     /// </summary>
     public class Negative : Behaviour
     {
+        private String location = String.Empty;
+        private String time = String.Empty;
+        private String outcome = String.Empty;
+        private String status = String.Empty;
+
         public Negative()
         {
         }
 
-        public String Location { get; set; }
-        public String Time { get; set; }
-        public String Outcome { get; set; }
-        public String Status { get; set; }
+        public String Location
+        {
+            get { return location; }
+            set { location = value; }
+        }
+
+        public String Time
+        {
+            get { return time; }
+            set { time = value; }
+        }
+
+        public String Outcome
+        {
+            get { return outcome; }
+            set { outcome = value; }
+        }
+
+        public String Status
+        {
+            get { return status; }
+            set { status = value; }
+        }
     }
 }

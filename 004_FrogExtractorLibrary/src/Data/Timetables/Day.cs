@@ -5,8 +5,26 @@ namespace FrogExtractorLibrary.Data.Timetables
     /// </summary>
     public class Day
     {
-        public string Id { get; set; }
-        public string Name { get; set; }
-        public int Order { get; set; }
+        private string id = string.Empty;
+        private string name = string.Empty;
+        private int order;
+
+        public string Id
+        {
+            get { return id; }
+            set { id = value; }
+        }
+
+        public string Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        public int Order
+        {
+            get { return order; }
+            set { order = value; }
+        }
     }
 }
