@@ -162,14 +162,18 @@ namespace VelmeRia.Controls.Diagnostic
         {
             statusWindow.Update("Please Wait...", "Adding Nodes");
 
-            BuildNodes(GroupType.House, Backend.TestsBasic.TestExtractGroupHouse, Backend.TestsBasic.GroupsHouse.Values.Cast<Group>().ToList());
-            BuildNodes(GroupType.Other, Backend.TestsBasic.TestExtractGroupOther, Backend.TestsBasic.GroupsOther.Values.Cast<Group>().ToList());
-            BuildNodes(GroupType.Registration, Backend.TestsBasic.TestExtractGroupRegistration, Backend.TestsBasic.GroupsRegistration.Values.Cast<Group>().ToList());
-            BuildNodes(GroupType.Teaching, Backend.TestsBasic.TestExtractGroupTeaching, Backend.TestsBasic.GroupsTeaching.Values.Cast<Group>().ToList());
-            BuildNodes(GroupType.Year, Backend.TestsBasic.TestExtractGroupYear, Backend.TestsBasic.GroupsYear.Values.Cast<Group>().ToList());
+            BuildNodes(GroupType.House, Backend.TestsBasic.TestExtractGroupHouse, Backend.TestsBasic.GroupsHouse.Values.Cast<Group>());
+            BuildNodes(GroupType.Other, Backend.TestsBasic.TestExtractGroupOther, Backend.TestsBasic.GroupsOther.Values.Cast<Group>());
+            BuildNodes(GroupType.Registration, Backend.TestsBasic.TestExtractGroupRegistration, Backend.TestsBasic.GroupsRegistration.Values.Cast<Group>());
+            BuildNodes(GroupType.Teaching, Backend.TestsBasic.TestExtractGroupTeaching, Backend.TestsBasic.GroupsTeaching.Values.Cast<Group>());
+            BuildNodes(GroupType.Year, Backend.TestsBasic.TestExtractGroupYear, Backend.TestsBasic.GroupsYear.Values.Cast<Group>());
         }
 
-        private void BuildNodes<T>(GroupType groupType, TestComponent testMethod, List<T> getMethod) where T : Group
+        /// <summary>
+        /// getMethod is a live view of the dictionary that the test fills in place, so the groups
+        /// are read after ExecuteTest, and a first Refresh lists them.
+        /// </summary>
+        private void BuildNodes<T>(GroupType groupType, TestComponent testMethod, IEnumerable<T> getMethod) where T : Group
         {
             statusWindow.Describe(groupType.ToString());
             testMethod.ExecuteTest();
