@@ -32,8 +32,9 @@ namespace VelmeRia.Controls.Diagnostic
         protected override void _Initialise()
         {
             ClearConsole();
-            // The handler is added each time this runs; calling _Initialise twice would write
-            // every log line twice.
+            // This runs at each school change, so the handler is removed before it is added, and
+            // every log line is written once.
+            Backend.LogEvent -= ConsoleMessage;
             Backend.LogEvent += ConsoleMessage;
         }
 
