@@ -542,8 +542,8 @@ namespace VelmeRia.Controls.Diagnostic
                     this.comboBox_teacher.ItemsSource = null;
                     if (this.Backend.TestsBasic.StaffTeaching != null)
                     {
-                        // The box binds the collection directly, and selection is read through
-                        // SelectedValuePath "Id" set in the XAML.
+                        // The box binds the collection directly, so its items are KeyValuePairs,
+                        // and selection is read through SelectedValuePath "Value.Id" in the XAML.
                         this.comboBox_teacher.ItemsSource = this.Backend.TestsBasic.StaffTeaching;
                     }
                     this.comboBox_teacher.Items.Refresh();
