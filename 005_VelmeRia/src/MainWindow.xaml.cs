@@ -33,7 +33,7 @@ namespace VelmeRia
                 // reflection wraps what it throws.
                 Exception reason = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
                 label_school.Content = "The PASS library could not be started: " + reason.Message;
-                foreach (Button button in new[] { button_schools, button_oauth, button_extractExport, button_diagnostics, button_csvCreate, button_saveCustom })
+                foreach (Button button in new[] { button_schools, button_oauth, button_extractExport, button_diagnostics, button_csvCreate, button_saveCustom, button_testConnection })
                     button.IsEnabled = false;
                 new ExceptionBox(reason).Show();
                 return;
@@ -52,7 +52,7 @@ namespace VelmeRia
             schools.DefaultSchoolChanged += schools_DefaultSchoolChanged;
             oauth.Hidden += oauth_Hidden;
 
-            foreach (Button button in new[] { button_oauth, button_extractExport, button_diagnostics, button_csvCreate, button_saveCustom })
+            foreach (Button button in new[] { button_oauth, button_extractExport, button_diagnostics, button_csvCreate, button_saveCustom, button_testConnection })
                 backend.ControlIsEnabledLock(button, false, NoSchoolKey);
 
             // Selects the last or default school, which raises SelectionChanged.
@@ -76,7 +76,7 @@ namespace VelmeRia
                 extractExportInitialised = true;
             }
 
-            foreach (Button button in new[] { button_oauth, button_extractExport, button_diagnostics, button_csvCreate, button_saveCustom })
+            foreach (Button button in new[] { button_oauth, button_extractExport, button_diagnostics, button_csvCreate, button_saveCustom, button_testConnection })
                 backend.ControlIsEnabledLock(button, true, NoSchoolKey);
         }
 
@@ -110,6 +110,17 @@ namespace VelmeRia
             foreach (CustomSetting row in stackPanel_custom.Children)
                 backend.CurrentSchool.CustomSettings[row.Setting.Key] = row.Value;
             backend.Controller.Settings().Schools().Save(backend.CurrentSchool);
+        }
+
+        /// <summary>
+        /// Tests the current school's SQL connection; edited custom settings count once saved.
+        /// </summary>
+        private void button_testConnection_Click(object sender, RoutedEventArgs e)
+        {
+            if (backend.TestConnectionCurrentSchool())
+                MessageBox.Show("The connection test succeeded.", "Test Connection", MessageBoxButton.OK);
+            else
+                new ExceptionBox(backend.Controller.ConnectionError).Show();
         }
 
         private void button_schools_Click(object sender, RoutedEventArgs e)
