@@ -30,6 +30,9 @@ namespace Tests
             Assert.Equal("7Ma1", controller.Groups().Teaching().Extract(school)["301"].Code);
             Assert.Equal(new[] { "1001", "1002", "1003" }, controller.Groups().Members().Teaching().Extract(school).Where(m => m.GroupId == "301").Select(m => m.UserId).OrderBy(id => id));
             Assert.Equal(new[] { "1004", "1005", "1006" }, controller.Groups().Members().Registration().Extract(school).Where(m => m.GroupId == "81").Select(m => m.UserId).OrderBy(id => id));
+            // Last year's details row of 1004 (Year 7) makes no membership or parent link of its own.
+            Assert.Equal(new[] { "1001", "1002", "1003" }, controller.Groups().Members().Year().Extract(school).Where(m => m.GroupId == "7").Select(m => m.UserId).OrderBy(id => id));
+            Assert.Single(controller.Users().Parents().Relationships().Extract(school), parent => parent.ChildId == "1004");
 
             Assert.Equal("LAB1", controller.Rooms().Extract(school)["3"].Code);
             Assert.Equal(new[] { "EN", "MA", "SC" }, controller.Subjects().ExtractActive(school).Values.Select(s => s.Code).OrderBy(c => c));
@@ -42,6 +45,17 @@ namespace Tests
             Assert.Equal("TT1#3#1", first.PeriodId);
             Assert.Equal(new DateTime(2026, 9, 2, 9, 0, 0), first.Start);
             Assert.Equal(new DateTime(2026, 9, 2, 10, 0, 0), first.End);
+        }
+
+        [Fact]
+        public void AFailedQueryLeavesTheSchoolsClientReadyForTheNextOne()
+        {
+            School school = Controller.Instance.Settings().Schools().Read(StandIns.Frog3School);
+
+            Assert.Throws<SqlException>(() => ClientFactory.Instance().Build(school).RunSQL("SELECT * FROM GHS_NO_SUCH_TABLE"));
+            Assert.Throws<SqlException>(() => ClientFactory.Instance().Build(school).RunView("_NO_SUCH_VIEW"));
+
+            Assert.Equal("LAB1", Controller.Instance.Rooms().Extract(school)["3"].Code);
         }
 
         [Fact]

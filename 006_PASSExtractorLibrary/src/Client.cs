@@ -52,27 +52,32 @@ namespace PASSExtractorLibrary
 
             this.connection.Open();
 
-            using (SqlCommand command = new SqlCommand(sql, this.connection))
+            try
             {
-                // Every query gets @schoolcode and @academicyear, so the SQL text passed in may
-                // refer to either.
-                command.Parameters.Add(new SqlParameter("@schoolcode", this.school.CustomSettings["schoolcode"]));
-                // Allows long-running extracts up to 300 seconds before the command times out.
-                command.CommandTimeout = 300;
+                using (SqlCommand command = new SqlCommand(sql, this.connection))
+                {
+                    // Every query gets @schoolcode and @academicyear, so the SQL text passed in may
+                    // refer to either.
+                    command.Parameters.Add(new SqlParameter("@schoolcode", this.school.CustomSettings["schoolcode"]));
+                    // Allows long-running extracts up to 300 seconds before the command times out.
+                    command.CommandTimeout = 300;
 
-                int academic_year = 0;
-                // A non-numeric academic year leaves the value at 0 rather than throwing, so
-                // queries run against year 0.
-                Int32.TryParse(this.school.CustomSettings["academicyear"].ToString(), out academic_year);
-                command.Parameters.Add(new SqlParameter("@academicyear", academic_year));
+                    int academic_year = 0;
+                    // A non-numeric academic year leaves the value at 0 rather than throwing, so
+                    // queries run against year 0.
+                    Int32.TryParse(this.school.CustomSettings["academicyear"].ToString(), out academic_year);
+                    command.Parameters.Add(new SqlParameter("@academicyear", academic_year));
 
-                SqlDataReader reader = command.ExecuteReader();
+                    SqlDataReader reader = command.ExecuteReader();
 
-                data.Load(reader);
+                    data.Load(reader);
+                }
             }
-
-            // Close is reached only when no exception was thrown above.
-            this.connection.Close();
+            finally
+            {
+                // Closed also when the query throws, so the next call can open it again.
+                this.connection.Close();
+            }
 
             return data;
         }
@@ -89,13 +94,18 @@ namespace PASSExtractorLibrary
             // early.
             string query = "SELECT * FROM [" + view.Replace("]", "]]") + "]";
 
-            using (SqlCommand command = new SqlCommand(query, this.connection))
+            try
             {
-                SqlDataReader reader = command.ExecuteReader();
-                data.Load(reader);
+                using (SqlCommand command = new SqlCommand(query, this.connection))
+                {
+                    SqlDataReader reader = command.ExecuteReader();
+                    data.Load(reader);
+                }
             }
-
-            this.connection.Close();
+            finally
+            {
+                this.connection.Close();
+            }
 
             return data;
         }

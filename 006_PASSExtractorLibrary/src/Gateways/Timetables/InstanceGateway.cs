@@ -158,9 +158,9 @@ namespace PASSExtractorLibrary.Gateways.Timetables
                         continue;
                     }
                 }
-                // Expects "HH:MM:SS-HH:MM:SS"; other shapes are skipped without error, but a null
-                // PERIOD_TIME makes this throw.
-                timeArray = (row["PERIOD_TIME"] as string).Split('-');
+                // Expects "HH:MM:SS-HH:MM:SS"; other shapes, and a null PERIOD_TIME, are skipped
+                // without error.
+                timeArray = row["PERIOD_TIME"].ToString().Split('-');
                 if (timeArray.Length == 2)
                 {
                     startTimeArray = timeArray[0].Split(':');

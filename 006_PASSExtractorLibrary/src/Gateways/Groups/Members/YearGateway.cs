@@ -52,7 +52,7 @@ namespace PASSExtractorLibrary.Gateways.Groups.Members
             // null.
             foreach (DataRow database_row in ClientFactory.Instance().Build(school).RunSQL("SELECT DISTINCT CY.FORM_YEAR_ID, CD.PUPIL_NAME_ID, CD.PUPIL_ID " +
                 "FROM " + schoolcode + "_AD_CURR_FORM_YEARS AS CY " +
-                "JOIN " + schoolcode + "_AD_CURR_DETAILS as CD ON CD.FORM_YEAR_CODE = CY.CODE;").Rows)
+                "JOIN " + schoolcode + "_AD_CURR_DETAILS as CD ON CD.FORM_YEAR_CODE = CY.CODE AND CD.ACADEMIC_YEAR = @academicyear;").Rows)
             {
                 current = new FrogExtractorLibrary.Data.Groups.Members.Year();
                 current.GroupId = database_row["FORM_YEAR_ID"].ToString();

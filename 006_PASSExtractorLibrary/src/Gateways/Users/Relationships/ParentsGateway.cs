@@ -52,11 +52,11 @@ namespace PASSExtractorLibrary.Gateways.Users.Relationships
             Parents result = null;
 
             // One row per contact per child; the join on PUPIL_NAME_ID links each contact to that
-            // pupil's details, and contacts with restricted visibility are left out.
+            // pupil's details of the academic year, and contacts with restricted visibility are left out.
             DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
                 "SELECT CC.*, CD.PUPIL_ID, CD.PUPIL_NAME_ID FROM " + school.CustomSettings["schoolcode"] +
                 "_AD_CURR_CONTACT AS CC JOIN " + school.CustomSettings["schoolcode"] +
-                "_AD_CURR_DETAILS AS CD ON CD.PUPIL_NAME_ID = CC.PUPIL_NAME_ID WHERE CC.ADULT = 'Y' AND CC.RESTRICT_VISIBILITY = 'N' AND CC.PARENT = 'Y' AND CC.DECEASED = 'N'"
+                "_AD_CURR_DETAILS AS CD ON CD.PUPIL_NAME_ID = CC.PUPIL_NAME_ID AND CD.ACADEMIC_YEAR = @academicyear WHERE CC.ADULT = 'Y' AND CC.RESTRICT_VISIBILITY = 'N' AND CC.PARENT = 'Y' AND CC.DECEASED = 'N'"
                 );
 
             foreach (DataRow row in data.Rows)
