@@ -79,32 +79,32 @@ namespace VelmeRia.Classes
                     output = student.ChosenForename;
                     break;
                 case "cfni":
-                    // The initial cases give an empty string only when the name is null.
-                    output = student.ChosenForename == null ? string.Empty : student.ChosenForename[0].ToString();
+                    // The initial cases give an empty string when the name is null or empty.
+                    output = string.IsNullOrEmpty(student.ChosenForename) ? string.Empty : student.ChosenForename[0].ToString();
                     break;
                 case "lfn":
                     output = student.LegalForename;
                     break;
                 case "lfni":
-                    output = student.LegalForename == null ? string.Empty : student.LegalForename[0].ToString();
+                    output = string.IsNullOrEmpty(student.LegalForename) ? string.Empty : student.LegalForename[0].ToString();
                     break;
                 case "csn":
                     output = student.ChosenSurname;
                     break;
                 case "csni":
-                    output = student.ChosenSurname == null ? string.Empty : student.ChosenSurname[0].ToString();
+                    output = string.IsNullOrEmpty(student.ChosenSurname) ? string.Empty : student.ChosenSurname[0].ToString();
                     break;
                 case "lsn":
                     output = student.LegalSurname;
                     break;
                 case "lsni":
-                    output = student.LegalSurname == null ? string.Empty : student.LegalSurname[0].ToString();
+                    output = string.IsNullOrEmpty(student.LegalSurname) ? string.Empty : student.LegalSurname[0].ToString();
                     break;
                 case "mn":
                     output = student.MiddleName;
                     break;
                 case "mni":
-                    output = student.MiddleName == null ? string.Empty : student.MiddleName[0].ToString();
+                    output = string.IsNullOrEmpty(student.MiddleName) ? string.Empty : student.MiddleName[0].ToString();
                     break;
                 case "rgf":
                     // A pupil whose registration id has no entry in regGroups gets an empty

@@ -229,9 +229,10 @@ namespace VelmeRia.Controls
                 // WriteAllText replaces any existing file at this path.
                 File.WriteAllText(pupil_file, data.ToString());
             }
-            catch (IOException)
+            catch (Exception ex)
             {
-                // Write failed, disk removed?
+                // Write failed (file held open, read-only, bad path or disk removed), so say so.
+                this.Dispatcher.Invoke(new Action(() => MessageBox.Show("The export could not be written." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand)));
             }
 
             // Update the user interface on the main thread
@@ -399,9 +400,10 @@ namespace VelmeRia.Controls
                 // WriteAllText replaces any existing file at this path.
                 File.WriteAllText(tstaff_file, data.ToString());
             }
-            catch (IOException)
+            catch (Exception ex)
             {
-                // Write failed, disk removed?
+                // Write failed (file held open, read-only, bad path or disk removed), so say so.
+                this.Dispatcher.Invoke(new Action(() => MessageBox.Show("The export could not be written." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand)));
             }
 
             // Update the user interface on the main thread
@@ -554,7 +556,7 @@ namespace VelmeRia.Controls
                                                                         "Staff",
                                                                         staffMember.Gender.ToString().Substring(0, 1),
                                                                         staffMember.DateOfBirth.ToString("dd/MM/yyyy"),
-                                                                        "Job Role",
+                                                                        String.Empty,
                                                                         "Active",
                                                                         "Frog",
                                                                         "N",
@@ -569,9 +571,10 @@ namespace VelmeRia.Controls
                 // WriteAllText replaces any existing file at this path.
                 File.WriteAllText(staff_file, data.ToString());
             }
-            catch (IOException)
+            catch (Exception ex)
             {
-                // Write failed, disk removed?
+                // Write failed (file held open, read-only, bad path or disk removed), so say so.
+                this.Dispatcher.Invoke(new Action(() => MessageBox.Show("The export could not be written." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand)));
             }
 
             // Update the user interface on the main thread
