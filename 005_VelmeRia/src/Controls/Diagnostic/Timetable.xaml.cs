@@ -94,6 +94,13 @@ namespace VelmeRia.Controls.Diagnostic
 
         private void button_refresh_Click(object sender, RoutedEventArgs e)
         {
+            // A cleared picker has no date for the worker to read, so the build is not started.
+            if (!this.datePicker_startDate.SelectedDate.HasValue || !this.datePicker_endDate.SelectedDate.HasValue)
+            {
+                MessageBox.Show("Please select a start and an end date.", "Missing Date", MessageBoxButton.OK);
+                return;
+            }
+
             // The build runs off the UI thread so the status window can keep updating. Every
             // control change inside it goes back through Dispatcher.Invoke.
             this.WorkerThread = new System.Threading.Thread(this.BuildTimetable);

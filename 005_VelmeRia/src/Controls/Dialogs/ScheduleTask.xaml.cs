@@ -155,6 +155,11 @@ namespace VelmeRia.Controls.Dialogs
                     return;
                 }
             }
+            if (!datePickerTask.SelectedDate.HasValue)
+            {
+                MessageBox.Show("Task date must not be empty.");
+                return;
+            }
             // Needs a selected date, which the constructor defaults to tomorrow. The picker's time
             // of day is added to it.
             DateTime startDate = datePickerTask.SelectedDate.Value + timePicker.SelectedTime;

@@ -73,9 +73,12 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
                schedule.Assessment.Extract = true;
                if(this.radSpecific.IsChecked.Value) {
                   schedule.Assessment.DateType = this.controller.Extractors().ConvertDateType(ExtractDateType.Specific);
-                  // SelectedDate.Value throws InvalidOperationException if a picker is empty.
-                  schedule.Assessment.SpecificFrom = this.dpFrom.SelectedDate.Value;
-                  schedule.Assessment.SpecificTo = this.dpTo.SelectedDate.Value;
+                  // An empty picker is reported, and its date is stored unset (MinValue).
+                  if(!this.dpFrom.SelectedDate.HasValue || !this.dpTo.SelectedDate.HasValue) {
+                     MessageBox.Show("Please select both dates for Assessment.", "Missing Date", MessageBoxButton.OK);
+                  }
+                  schedule.Assessment.SpecificFrom = this.dpFrom.SelectedDate ?? DateTime.MinValue;
+                  schedule.Assessment.SpecificTo = this.dpTo.SelectedDate ?? DateTime.MinValue;
                } else {
                   schedule.Assessment.DateType = this.controller.Extractors().ConvertDateType(ExtractDateType.Last);
                   schedule.Assessment.LastDate = this.controller.Extractors().ConvertDateLast(this.cmbDateLast.Get());
@@ -116,10 +119,10 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          // Only empty pickers get defaults, so earlier dates survive turning the panel off and on.
          // On the 20th the range is the 6th to the 20th.
          if(this.dpTo.Text == string.Empty) {
-            this.dpTo.Text = DateTime.Now.ToString("dd/MM/yyyy");
+            this.dpTo.SelectedDate = DateTime.Today;
          }
          if(this.dpFrom.Text == string.Empty) {
-            this.dpFrom.Text = DateTime.Now.AddDays(-14).ToString("dd/MM/yyyy");
+            this.dpFrom.SelectedDate = DateTime.Today.AddDays(-14);
          }
          this.gdMain.Background = (System.Windows.Media.Brush)this.FindResource("FrogDarkGreyBrush");
          // This raises chkAssessment_Checked, which re-enters TurnOn once. The inner set changes

@@ -72,9 +72,12 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
                schedule.AttendanceReg.Extract = true;
                if(this.radSpecific.IsChecked.Value) {
                   schedule.AttendanceReg.DateType = this.controller.Extractors().ConvertDateType(ExtractDateType.Specific);
-                  // SelectedDate.Value throws InvalidOperationException if a picker is empty.
-                  schedule.AttendanceReg.SpecificFrom = this.dpFrom.SelectedDate.Value;
-                  schedule.AttendanceReg.SpecificTo = this.dpTo.SelectedDate.Value;
+                  // An empty picker is reported, and its date is stored unset (MinValue).
+                  if(!this.dpFrom.SelectedDate.HasValue || !this.dpTo.SelectedDate.HasValue) {
+                     MessageBox.Show("Please select both dates for Registration Attendance.", "Missing Date", MessageBoxButton.OK);
+                  }
+                  schedule.AttendanceReg.SpecificFrom = this.dpFrom.SelectedDate ?? DateTime.MinValue;
+                  schedule.AttendanceReg.SpecificTo = this.dpTo.SelectedDate ?? DateTime.MinValue;
                } else {
                   schedule.AttendanceReg.DateType = this.controller.Extractors().ConvertDateType(ExtractDateType.Last);
                   schedule.AttendanceReg.LastDate = this.controller.Extractors().ConvertDateLast(this.cmbDateLast.Get());
@@ -115,10 +118,10 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          // Only empty pickers get defaults, so earlier dates survive turning the panel off and on.
          // On the 20th the range is the 6th to the 20th.
          if(this.dpTo.Text == string.Empty) {
-            this.dpTo.Text = DateTime.Now.ToString("dd/MM/yyyy");
+            this.dpTo.SelectedDate = DateTime.Today;
          }
          if(this.dpFrom.Text == string.Empty) {
-            this.dpFrom.Text = DateTime.Now.AddDays(-14).ToString("dd/MM/yyyy");
+            this.dpFrom.SelectedDate = DateTime.Today.AddDays(-14);
          }
          this.gdMain.Background = (System.Windows.Media.Brush)this.FindResource("FrogDarkGreyBrush");
          // This raises chkAttReg_Checked, which re-enters TurnOn once. The inner set changes

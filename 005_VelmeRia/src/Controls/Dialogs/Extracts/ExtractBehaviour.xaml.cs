@@ -82,9 +82,12 @@ namespace VelmeRia.Controls.Dialogs.Extracts
                 {
                     // Specific
                     schedule.Behaviour.DateType = controller.Extractors().ConvertDateType(ExtractDateType.Specific);
-                    // Both pickers must hold a date, which TurnOn ensures by filling empty ones.
-                    schedule.Behaviour.SpecificFrom = (DateTime)dpFrom.SelectedDate;
-                    schedule.Behaviour.SpecificTo = (DateTime)dpTo.SelectedDate;
+                    // TurnOn fills empty pickers, but the user can clear one. That is reported, and
+                    // its date is stored unset (MinValue).
+                    if (!dpFrom.SelectedDate.HasValue || !dpTo.SelectedDate.HasValue)
+                        MessageBox.Show("Please select both dates for Behaviour.", "Missing Date", MessageBoxButton.OK);
+                    schedule.Behaviour.SpecificFrom = dpFrom.SelectedDate ?? DateTime.MinValue;
+                    schedule.Behaviour.SpecificTo = dpTo.SelectedDate ?? DateTime.MinValue;
                 }
                 else
                 {
@@ -131,12 +134,11 @@ namespace VelmeRia.Controls.Dialogs.Extracts
 
         public void TurnOn()
         {
-            // Empty pickers are filled with a two-week range ending today. This means Specific
-            // always has both dates when saved.
+            // Empty pickers are filled with a two-week range ending today.
             if (dpTo.Text == "")
-                dpTo.Text = DateTime.Now.ToString("dd/MM/yyyy");
+                dpTo.SelectedDate = DateTime.Today;
             if (dpFrom.Text == "")
-                dpFrom.Text = DateTime.Now.AddDays(-14).ToString("dd/MM/yyyy");
+                dpFrom.SelectedDate = DateTime.Today.AddDays(-14);
 
             gdMain.Background           = (System.Windows.Media.Brush)FindResource("FrogDarkGreyBrush");
             chkBehaviour.IsChecked      = true;
