@@ -85,17 +85,17 @@ namespace VelmeRia
 
         private void UpdateFilter()
         {
-            // Filters on the chosen column's text; an empty header selection or a null cell keeps
-            // the row.
+            // Filters on the chosen column's text; no header selection or a null cell keeps the
+            // row. SelectedItem is read because Text still holds the old header in SelectionChanged.
             CollectionViewSource.GetDefaultView(data).Filter = item => {
 
                 Type type = item.GetType();
 
-                if (comboBox_headers.Text != string.Empty)
+                if (comboBox_headers.SelectedItem != null)
                 {
                     // GetProperty returns null for a name the item lacks, and calling GetValue on
                     // it then throws.
-                    object cellValue = type.GetProperty(comboBox_headers.Text).GetValue(item, null);
+                    object cellValue = type.GetProperty((string)comboBox_headers.SelectedItem).GetValue(item, null);
 
                     if (cellValue != null)
                     {

@@ -132,8 +132,8 @@ namespace VelmeRia.Controls
             {
                 // Cleared before the test so an old exception is not shown after a later success.
                 lastException = null;
-                this.SetDefaultBackground();
                 this.SetLabelCount(test_function(school));
+                this.SetDefaultBackground();
                 this.SetLabel(Status.Success);
             }
             catch (Exception e)

@@ -51,11 +51,12 @@ namespace VelmeRia.Controls.Diagnostic
                 statusWindow.Show();
                 SetUiState(false);
 
-                // All three collections are reused, so they are emptied before reloading.
-                // Otherwise Add below would throw on Ids left from the previous load.
+                // The photo maps are reused, so they are emptied before reloading. Otherwise Add
+                // below would throw on Ids left from the previous load. The node list is replaced,
+                // not cleared, because the grid stays bound to the old one until the new one is set.
                 userStaffPhotos.Clear();
                 userStudentPhotos.Clear();
-                userNodes.Clear();
+                userNodes = new List<UserNode>();
 
                 // Both photo dictionaries must be filled before users are loaded, because each
                 // user is matched against them as its node is created.

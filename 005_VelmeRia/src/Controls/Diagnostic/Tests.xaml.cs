@@ -120,7 +120,8 @@ namespace VelmeRia.Controls.Diagnostic
             // remove and reset notifications do not.
             if (args.ListChangedType == ListChangedType.ItemChanged)
             {
-                data_grid_tests_UpdateColours(args.NewIndex);
+                // Results change on the worker thread, and the grid may only be read on its own.
+                data_grid_tests.Dispatcher.Invoke(() => { data_grid_tests_UpdateColours(args.NewIndex); });
                 // This also covers ticking a single row, which keeps the All Tests box in step
                 // with the rows.
                 UpdateAllTests();
@@ -173,8 +174,8 @@ namespace VelmeRia.Controls.Diagnostic
             // afterwards.
             if (row != null)
             {
-                // This can be reached from the worker thread through ListChanged, so the brush is
-                // set on the dispatcher. Color is a struct, so the captured value is fixed.
+                // ListChanged calls this through the dispatcher, so this Invoke runs at once on the
+                // UI thread. Color is a struct, so the captured value is fixed.
                 data_grid_tests.Dispatcher.Invoke(() =>
                 {
                     row.Background = new SolidColorBrush(colour);
@@ -299,7 +300,7 @@ namespace VelmeRia.Controls.Diagnostic
             // View Data can be enabled for a test that has not succeeded. The click handler also
             // requires Pass, so the menu item then does nothing.
             menu_view_data.IsEnabled = selected_component != null && selected_component.Category == TestCategory.Extract;
-            menu_reset_test.IsEnabled = selected_component != null;
+            menu_reset_test.IsEnabled = button_reset.IsEnabled && selected_component != null;
         }
 
         private void menu_view_data_Click(object sender, RoutedEventArgs e)
