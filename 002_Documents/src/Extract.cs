@@ -122,6 +122,7 @@ namespace Documents
             if (this.school == null)
             {
                 guid = Controller.Instance.Settings().Read().DefaultSchool.Value;
+                school = Controller.Instance.Settings().Schools().Read(guid);
             }
         }
         /// <summary>
@@ -367,9 +368,8 @@ namespace Documents
                     Log(category_by_name_response.Status.Message);
                 }
             }
-            // category_uuid starts as string.Empty, so a failed create returns the empty string
-            // and does not reach this throw.
-            if (category_uuid == null)
+            // category_uuid starts as string.Empty, so a failed lookup and create leave it empty.
+            if (string.IsNullOrEmpty(category_uuid))
             {
                 throw new Exception("Failed to get category uuid: " + category_by_name_response.Status.Message);
             }

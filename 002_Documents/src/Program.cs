@@ -81,7 +81,8 @@ namespace Documents
 
                 //Students
                 List<FrogExtractorLibrary.Data.Users.Student> students = new List<FrogExtractorLibrary.Data.Users.Student>();
-                FrogExtractorLibrary.Settings.SchoolSettingsDocumentsCache cache = null;
+                // A cache lookup that throws leaves this never-extracted cache (LastExtract MinValue).
+                FrogExtractorLibrary.Settings.SchoolSettingsDocumentsCache cache = new FrogExtractorLibrary.Settings.SchoolSettingsDocumentsCache();
 
                 if (extract.School.Settings.Documents.ExtractWithNoStatus)
                 {
@@ -96,8 +97,8 @@ namespace Documents
                     extract.Log("Calculating Cache...");
                     try
                     {
-                        // When the cache cannot be read, the message is logged and cache stays
-                        // null.
+                        // When the cache cannot be read, the message is logged and cache keeps
+                        // its never-extracted value.
                         cache = extract.School.Settings.Documents.Cache.GetByCategoriesForAllYears(category_ids_list);
                     }
                     catch(Exception ex)
@@ -119,8 +120,6 @@ namespace Documents
                     {
                         extract.Log(ex.Message);
                     }
-                    // Dereferences cache, so a failed cache lookup above raises
-                    // NullReferenceException here and ends the run.
                     extract.Log("Cached Last Extract: " + cache.LastExtract.ToShortDateString());
                     
                     years = extract.GetYears();
@@ -160,8 +159,7 @@ namespace Documents
                         {
                             extract.Log("**** " + document.RemoteFilename);
                             // With caching on, documents modified before the previous run are
-                            // skipped. This dereferences cache, which can be null on the
-                            // all-students path.
+                            // skipped.
                             if (extract.School.Settings.Documents.SupportLastExtractDates && document.LastModified < cache.LastExtract)
                             {
                                 extract.Log("No change since last document extract");
@@ -202,13 +200,13 @@ namespace Documents
                                 else
                                 {
                                     extract.LogError("### Converting to PDF");
-                                    extract.LogError("Conversion to PDF failed for document " + document.LocalFilename);
+                                    extract.LogError("Conversion to PDF failed for document " + document.RemoteFilename);
                                 }
                             }
                             catch(Exception ex)
                             {
                                 extract.LogError("### Converting to PDF");
-                                extract.LogError("Conversion to PDF failed for document " + document.LocalFilename);
+                                extract.LogError("Conversion to PDF failed for document " + document.RemoteFilename);
                                 extract.LogError(ex.Message);
                             }
                             finally
