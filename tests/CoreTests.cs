@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using FrogExtractorLibrary;
 using FrogExtractorLibrary.CommandLine;
+using FrogExtractorLibrary.Data.Gradesets;
 using FrogExtractorLibrary.Extractors;
 using FrogExtractorLibrary.Settings;
 using Xunit;
@@ -49,6 +50,41 @@ namespace Tests
             Arguments arguments = Arguments.Parse(("Extractor.exe " + command_line).Split(' '));
             Assert.Equal(school.Guid, Guid.Parse(arguments["S"].Parameter));
             Assert.Same(schedule, school.Schedules.GetByKey(arguments["K"].Parameter));
+        }
+
+        [Fact]
+        public void SettingsReadAtStartLimitTheDebugLogAndSetTheConsoleLevel()
+        {
+            Controller controller = Controller.Instance;
+            string debug_log = Path.Combine(controller.InstallationPath(), "Logs", Guid.Empty + "_debug_00.log");
+            StringWriter console = new StringWriter();
+            TextWriter previous = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                controller.Logs().LogDebug(null, "debug line" + new string('x', 1000000));
+                controller.Logs().LogDebug(null, "debug line past the limit");
+                controller.Logs().LogInfo(null, "info line");
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+
+            // settings.xml: ConsoleLogLevel Info, LogFileBytesLimit 1000000.
+            Assert.DoesNotContain("debug line", console.ToString());
+            Assert.Contains("info line", console.ToString());
+            Assert.InRange(new FileInfo(debug_log).Length, 1, 1000);
+        }
+
+        [Fact]
+        public void HistoriesSortByTheirDates()
+        {
+            History december = new History() { From = new DateTime(2019, 12, 20), To = new DateTime(2020, 1, 5) };
+            History january = new History() { From = new DateTime(2020, 1, 5), To = new DateTime(2020, 12, 20) };
+
+            Assert.True(new HistoryComparer(HistoryComparer.ComparisonType.From).Compare(december, january) < 0);
+            Assert.True(new HistoryComparer(HistoryComparer.ComparisonType.To).Compare(january, december) > 0);
         }
 
         [Fact]

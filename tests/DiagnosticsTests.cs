@@ -79,6 +79,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ATestThatThrowsFailsWithItsExceptionAndStaysFailed()
+        {
+            TestComponents tests = new TestComponents(Controller.Instance.Settings().Schools().Read(StandIns.Frog3School));
+            TestComponent_Check test = tests.AddNewTestComponent_Check("Throws", () => { throw new InvalidDataException("broken link"); });
+
+            Assert.Equal(TestResult.Fail, test.ExecuteTest().Result);
+            Assert.IsType<InvalidDataException>(test.GetException());
+            // The cached result is reported again, not left Testing.
+            Assert.Equal(TestResult.Fail, test.ExecuteTest().Result);
+        }
+
+        [Fact]
         public void RunDiagnosticsRunsTheTestsOfEverySchoolIntoItsLogs()
         {
             Controller.Instance.RunDiagnostics();

@@ -46,7 +46,8 @@ namespace Tests
             Controller.Instance.Logs().OnLogMessage += onError;
             try
             {
-                new Tool(Arguments.Parse(new string[] { "-L", "PASSExtractorLibrary.dll", "-S", school.Guid.ToString(), "-I", "-E" })).Run();
+                // A library path with its folder names the same controller.
+                new Tool(Arguments.Parse(new string[] { "-L", Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "PASSExtractorLibrary.dll"), "-S", school.Guid.ToString(), "-I", "-E" })).Run();
             }
             finally
             {

@@ -55,7 +55,7 @@ namespace FrogExtractorLibrary
             CultureInfo.DefaultThreadCurrentCulture = culture;
             // The loggers are subscribed before Initialise reads the settings, so AppSettings is
             // still null here. Each logger getter falls back to unlimited size and 5 files while
-            // that is so.
+            // that is so, until Initialise applies the settings.
             Logs().OnLogMessage += DefaultFileLog.Log;
             Logs().OnLogMessage += DebugFileLog.Log;
             Logs().OnLogMessage += DefaultConsoleLog.Log;
@@ -119,7 +119,7 @@ namespace FrogExtractorLibrary
 
         /// <summary>
         /// Created once on first use. The size and count limits are the ones in effect at that
-        /// moment, and only this log has its byte limit updated later, by Initialise.
+        /// moment; Initialise updates them once the settings are read.
         /// </summary>
         public FileLogger DefaultFileLog
         {
@@ -209,8 +209,8 @@ namespace FrogExtractorLibrary
             {
                 if (defaultConsoleLog == null)
                 {
-                    // Before the settings are read the console shows Debug level. After that the
-                    // level is whatever was in effect when this logger was first created.
+                    // Before the settings are read the console shows Debug level; Initialise then
+                    // sets the configured level.
                     defaultConsoleLog = Logs().ConsoleGateway().Log(
                         AppSettings == null ? LogType.Debug : AppSettings.ConsoleLogLevel
                     );
@@ -239,14 +239,19 @@ namespace FrogExtractorLibrary
         }
 
         /// <summary>
-        /// Reads the settings and applies their byte limit to the default log, which was created
-        /// with no limit. It throws NullReferenceException if defaultFileLog has not yet been
-        /// created.
+        /// Reads the settings and applies their byte limit, file count and console level to the
+        /// logs created before them. It throws NullReferenceException if those logs have not yet
+        /// been created.
         /// </summary>
         public void Initialise()
         {
             AppSettings = Settings().Read();
             defaultFileLog.SetMaxBytes(AppSettings.LogFileBytesLimit);
+            defaultFileLog.SetCount(AppSettings.LogFileCount);
+            debugFileLog.SetMaxBytes(AppSettings.LogFileBytesLimit);
+            debugFileLog.SetCount(AppSettings.LogFileCount);
+            usernameFileLog.SetMaxBytes(AppSettings.LogFileBytesLimit);
+            defaultConsoleLog.SetMaxLevel(AppSettings.ConsoleLogLevel);
         }
 
         /// <summary>
@@ -354,7 +359,11 @@ namespace FrogExtractorLibrary
 
         public string InstallationPath()
         {
-            string result = (string)RegEdit().GetValue("InstPath");
+            string result;
+            using (RegistryKey key = RegEdit())
+            {
+                result = (string)key.GetValue("InstPath");
+            }
 
             if (result == null)
             {
@@ -775,19 +784,15 @@ namespace FrogExtractorLibrary
         }
 
         /// <summary>
-        /// Opens HKLM\SOFTWARE\Frog\Extractors\&lt;Name&gt; read-only. If "Frog" or "Extractors" is
-        /// missing, the chained OpenSubKey returns null and the next call throws
-        /// NullReferenceException before the check below is reached.
+        /// Opens HKLM\SOFTWARE\Frog\Extractors\&lt;Name&gt; read-only in one call, so a missing key
+        /// at any level gives null and the error below. The caller disposes the key.
         /// </summary>
         private RegistryKey RegEdit()
         {
-            // Used only in the error message. The registry itself is opened key by key below.
+            // Used only in the error message.
             string regEditPath = "HKEY_LOCAL_MACHINE/SOFTWARE/Frog/Extractors/" + this.Name();
 
-            var results = Registry.LocalMachine.OpenSubKey("SOFTWARE")
-                .OpenSubKey("Frog")
-                .OpenSubKey("Extractors")
-                .OpenSubKey(this.Name());
+            var results = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Frog\\Extractors\\" + this.Name());
 
             if (results == null)
             {

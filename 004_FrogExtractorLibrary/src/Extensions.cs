@@ -72,17 +72,18 @@ namespace FrogExtractorLibrary
         {
             string extension = Path.GetExtension(file.FullName).ToLower();
 
-            Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(extension);
-
-            if (regkey != null)
+            using (Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(extension))
             {
-                object contentType = regkey.GetValue("Content Type");
-
-                if (contentType != null)
+                if (regkey != null)
                 {
-                    return contentType.ToString();
-                }
+                    object contentType = regkey.GetValue("Content Type");
 
+                    if (contentType != null)
+                    {
+                        return contentType.ToString();
+                    }
+
+                }
             }
             return null;
         }

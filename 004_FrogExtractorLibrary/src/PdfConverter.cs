@@ -24,6 +24,7 @@ namespace FrogExtractorLibrary
         {
             "text/xml"
             , "application/msword"
+            , "application/vnd.openxmlformats-officedocument.wordprocessingml.document"
         };
 
         private Application word;

@@ -77,15 +77,14 @@ namespace FrogExtractorLibrary.CommandLine
                 Assembly assembly = Assembly.LoadFile(Path.GetFullPath(arguments["L"].Parameter));
 
                 // extract class name
-                string class_name = arguments["L"].Parameter.Substring(0, arguments["L"].Parameter.Length - 4) + ".Controller";
+                string class_name = Path.GetFileNameWithoutExtension(arguments["L"].Parameter) + ".Controller";
 
                 // get instance of controller class
                 Type type = assembly.GetType(class_name, true);
 
                 // GetType with true throws when the class is missing. The type is expected to be
-                // "<path minus last 4 chars>.Controller", so "Foo.dll" looks for "Foo.Controller".
-                // This assumes a four-character ".dll" suffix and a path that matches the
-                // namespace.
+                // "<file name minus extension>.Controller", so "lib\Foo.dll" looks for
+                // "Foo.Controller". This assumes a file name that matches the namespace.
                 if (!type.IsSubclassOf(typeof(Controller)))
                 {
                     Console.WriteLine("Not correct class.");

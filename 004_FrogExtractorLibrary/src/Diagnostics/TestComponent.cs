@@ -186,8 +186,20 @@ namespace FrogExtractorLibrary.Diagnostics
 						this.NotifyPropertyChanged("Result");
 						this.startTime = System.DateTime.Now;
 						this.timer.Start();
-						this.result = this.testDelegate.Invoke();
-						this.timer.Stop();
+						try
+						{
+							this.result = this.testDelegate.Invoke();
+						}
+						catch (Exception ex)
+						{
+							// A test that throws fails with its exception, so it is not left Testing.
+							this.result = new TestResultObject(TestResult.Fail, ex.Message);
+							this.result.SetException(ex);
+						}
+						finally
+						{
+							this.timer.Stop();
+						}
 						this.timeTaken = System.DateTime.Now - this.startTime;
 						// Only passing runs feed the timing history behind AverageTime.
 						if (this.result.Result == TestResult.Pass)

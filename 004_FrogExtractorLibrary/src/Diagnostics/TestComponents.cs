@@ -181,7 +181,7 @@ namespace FrogExtractorLibrary.Diagnostics
 
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(TestDefinitions));
 			TestDefinitions definitions;
-			using (Stream stream = new FileStream(pathToConfig, FileMode.Open))
+			using (Stream stream = new FileStream(pathToConfig, FileMode.Open, FileAccess.Read))
 				definitions = (TestDefinitions)xmlSerializer.Deserialize(stream);
 
 			for (int i = 0; i < definitions.Extracts.Length; ++i)

@@ -239,10 +239,8 @@ namespace FrogExtractorLibrary.Diagnostics
 					{
 						errorCount++;
 						totalCount++;
-						// This assignment replaces every description gathered so far rather than
-						// appending to it, so the failure text shows only the latest exception
-						// message.
-						errorDescription = $"{data} Exception: {e.Message}";
+						// Appended like the validation errors, so earlier descriptions are kept.
+						errorDescription += $"{data} Exception: {e.Message}" + "\r\n";
 					}
 				}
 

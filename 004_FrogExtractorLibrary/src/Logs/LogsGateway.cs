@@ -183,24 +183,28 @@ namespace FrogExtractorLibrary.Logs
                     {
                         this.LogInfo(school, "Sending a new email to: " + school.Settings.Email.To);                        
 
-                        MailMessage message = new MailMessage(school.Settings.Email.From, school.Settings.Email.To);
-                        message.Subject = "Updates From Frog Extractor";
-                        message.Body = "These are the latest updates from the Frog Extractor for users that have not been extracted to Frog.";
-                        message.Body += System.Environment.NewLine + System.Environment.NewLine;
-                        foreach (String msg in email_messages)
+                        using (MailMessage message = new MailMessage(school.Settings.Email.From, school.Settings.Email.To))
                         {
-                            message.Body += msg + System.Environment.NewLine;
-                        }
+                            message.Subject = "Updates From Frog Extractor";
+                            message.Body = "These are the latest updates from the Frog Extractor for users that have not been extracted to Frog.";
+                            message.Body += System.Environment.NewLine + System.Environment.NewLine;
+                            foreach (String msg in email_messages)
+                            {
+                                message.Body += msg + System.Environment.NewLine;
+                            }
 
-                        SmtpClient client = new SmtpClient();
-                        client.Port = school.Settings.Email.Port;
-                        client.EnableSsl = school.Settings.Email.UseSSL;
-                        client.DeliveryMethod = SmtpDeliveryMethod.Network;
-                        client.UseDefaultCredentials = false;
-                        client.Host = school.Settings.Email.Host;
-                        string password = school.Settings.Email.Decrypt(school.Settings.Email.Password);
-                        client.Credentials = new System.Net.NetworkCredential(school.Settings.Email.Username, password);
-                        client.Send(message);
+                            using (SmtpClient client = new SmtpClient())
+                            {
+                                client.Port = school.Settings.Email.Port;
+                                client.EnableSsl = school.Settings.Email.UseSSL;
+                                client.DeliveryMethod = SmtpDeliveryMethod.Network;
+                                client.UseDefaultCredentials = false;
+                                client.Host = school.Settings.Email.Host;
+                                string password = school.Settings.Email.Decrypt(school.Settings.Email.Password);
+                                client.Credentials = new System.Net.NetworkCredential(school.Settings.Email.Username, password);
+                                client.Send(message);
+                            }
+                        }
 
                         this.LogInfo(school, "Email sent.");
                     }

@@ -82,7 +82,7 @@ namespace FrogExtractorLibrary.Data.Attendance
                 {
                     throw new Exception("Unhandled mark: '" + mark + "'");
                 }                
-                // Most categories add on top of existing totals, so calling this twice counts
+                // Every category adds on top of existing totals, so calling this twice counts
                 // marks twice. A category not listed is silently skipped.
                 switch(relationships[mark])
                 {
@@ -122,14 +122,13 @@ namespace FrogExtractorLibrary.Data.Attendance
                     case DFESDescription.UnauthorisedCircumstances:
                         UnauthorisedAbsent += summaries[mark];
                         break;
-                    // The two late counts are assigned, not added. If two marks share a late
-                    // category, the last one read wins. For example, counts 2 then 3 give 3, not
-                    // 5.
+                    // The two late counts are added like the others: marks sharing a late
+                    // category sum, so counts 2 then 3 give 5.
                     case DFESDescription.LateBeforeReg:
-                        LateBefore = summaries[mark];
+                        LateBefore += summaries[mark];
                         break;
                     case DFESDescription.LateAfterReg:
-                        LateAfter = summaries[mark];
+                        LateAfter += summaries[mark];
                         break;
                 }
             }

@@ -49,9 +49,8 @@ namespace FrogExtractorLibrary.Data.Gradesets
         }
 
         /// <summary>
-        /// From and To are compared as strings from ToString in the current culture, not as dates.
-        /// For example, under a day-first format "10/01/2020" sorts before "2/01/2020". A null date
-        /// becomes an empty string. Default uses HistoryStringConverter output.
+        /// From and To are compared as dates; a null date sorts after any date, as with the
+        /// possibly null strings. Default uses HistoryStringConverter output.
         /// </summary>
         public int CompareTo(History history, HistoryComparer.ComparisonType comparisonMethod)
         {
@@ -60,9 +59,9 @@ namespace FrogExtractorLibrary.Data.Gradesets
                 case HistoryComparer.ComparisonType.GradesetId:
                     return Extensions.ComparePossiblyNullStrings(gradesetId, history.gradesetId);
                 case HistoryComparer.ComparisonType.From:
-                    return Extensions.ComparePossiblyNullStrings(from.ToString(), history.from.ToString());
+                    return from.HasValue && history.from.HasValue ? from.Value.CompareTo(history.from.Value) : Extensions.ComparePossiblyNullStrings(from.ToString(), history.from.ToString());
                 case HistoryComparer.ComparisonType.To:
-                    return Extensions.ComparePossiblyNullStrings(to.ToString(), history.to.ToString());
+                    return to.HasValue && history.to.HasValue ? to.Value.CompareTo(history.to.Value) : Extensions.ComparePossiblyNullStrings(to.ToString(), history.to.ToString());
                 case HistoryComparer.ComparisonType.Id:
                     return Extensions.ComparePossiblyNullStrings(id, history.id);
                 default:

@@ -36,7 +36,7 @@ namespace FrogExtractorLibrary.Data.Users
         /// real state.
         /// </summary>
         private RegStatus registrationStatus = RegStatus.Unknown;
-        private ModeOfTravel modeOfTravel;
+        private ModeOfTravel modeOfTravel = ModeOfTravel.Unknown;
 
         /// <summary>
         /// All the flags below default to false, so "not supplied" and "no" look the same to a

@@ -36,8 +36,8 @@ namespace FrogExtractorLibrary.Extractors.V2 {
         }
         
         /// <summary>
-        /// Leaves MISData, the root element, open; later writers nest inside it and the caller must
-        /// close it. IsManual comes from the schedule, but ManualExtract is always "False". Setting
+        /// Leaves MISData, the root element, and Info open; the caller closes Info, and later
+        /// writers nest inside MISData, which the caller must close. IsManual comes from the schedule, but ManualExtract is always "False". Setting
         /// flags are lower-case "true" or "false", while IsManual and SSL use .NET's "True" or
         /// "False".
         /// </summary>

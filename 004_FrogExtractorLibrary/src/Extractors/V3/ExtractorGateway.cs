@@ -63,8 +63,8 @@ namespace FrogExtractorLibrary.Extractors.V3
         public void BasicInfo(XmlTextWriter xwriter, Controller controller, Extract extract, SchoolSchedule schedule, ExtractType extract_type)
         {
             // This opens MISData and Info, but only Info's children are closed here. Both stay
-            // open when the method returns, so the caller must close them after the other sections
-            // are written, or the document is left unbalanced.
+            // open when the method returns: the caller closes Info before the other sections are
+            // written and MISData after them.
             xwriter.WriteStartElement("MISData");
 
             // Info
@@ -521,9 +521,9 @@ namespace FrogExtractorLibrary.Extractors.V3
                 xwriter.WriteElementString("EmailHome", parent.HomeEmail);
                 xwriter.WriteElementString("EmailWork", parent.WorkEmail);
                 xwriter.WriteElementString("TelHome", parent.HomeTel);
-                xwriter.WriteElementString("TelWork", parent.HomeTel);
+                xwriter.WriteElementString("TelWork", parent.WorkTel);
                 xwriter.WriteElementString("MobileHome", parent.HomeMobile);
-                xwriter.WriteElementString("MobileWork", parent.HomeMobile);
+                xwriter.WriteElementString("MobileWork", parent.WorkMobile);
 
                 // Relationships
                 xwriter.WriteStartElement("Relationships");
@@ -560,8 +560,7 @@ namespace FrogExtractorLibrary.Extractors.V3
         /// <param name="xwriter">XML writer object to output to</param>
         public void WriteGroups(Extract extract, XmlTextWriter xwriter)
         {
-            // Groups are written in this order: teaching, registration, house, year.
-            // WriteGroupOther is not called here.
+            // Groups are written in this order: teaching, registration, house, year, other.
             xwriter.WriteStartElement("Groups");
 
             // Teaching Groups
@@ -575,6 +574,9 @@ namespace FrogExtractorLibrary.Extractors.V3
 
             // Year Groups
             WriteGroupYear(extract, xwriter);
+
+            // Other Groups
+            WriteGroupOther(extract, xwriter);
 
             xwriter.WriteEndElement(); // Groups
         }
@@ -799,7 +801,7 @@ namespace FrogExtractorLibrary.Extractors.V3
 
             xwriter.WriteStartElement("OtherGroups");
 
-            foreach (Data.Groups.House group in extract.GroupHouse.Values.ToList())
+            foreach (Data.Groups.Other group in extract.GroupOther.Values.ToList())
             {
                 // Other groups use the "o" letter. Their members are looked up in MembersOther by
                 // the group id.

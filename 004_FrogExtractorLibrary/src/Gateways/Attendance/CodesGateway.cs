@@ -150,7 +150,7 @@ namespace FrogExtractorLibrary.Gateways.Attendance
           return_value = "Other Authorised Circumstances";
           break;
         case Data.Attendance.DFESDescription.ReligiousObservance:
-          return_value = "Religious bservance";
+          return_value = "Religious Observance";
           break;
         case Data.Attendance.DFESDescription.StudyLeave:
           return_value = "Study Leave";

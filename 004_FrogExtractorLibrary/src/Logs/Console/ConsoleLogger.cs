@@ -9,7 +9,7 @@ namespace FrogExtractorLibrary.Logs.Console
     /// </summary>
     public class ConsoleLogger : ILogger
     {
-        readonly LogType maxLevel;
+        LogType maxLevel;
         readonly Dictionary<LogType, ConsoleColor> colourMap = new Dictionary<LogType, ConsoleColor>()
         { 
             { LogType.Debug, ConsoleColor.DarkYellow }, {LogType.Info, ConsoleColor.Gray}, { LogType.Warning, ConsoleColor.DarkMagenta }, { LogType.Error, ConsoleColor.DarkRed }, { LogType.Username, ConsoleColor.DarkMagenta }
@@ -17,6 +17,11 @@ namespace FrogExtractorLibrary.Logs.Console
 
 
         public ConsoleLogger(LogType maxLevel)
+        {
+            this.maxLevel = maxLevel;
+        }
+
+        public void SetMaxLevel(LogType maxLevel)
         {
             this.maxLevel = maxLevel;
         }

@@ -12,7 +12,7 @@ namespace FrogExtractorLibrary.Logs.File
     {
         readonly LogType maxLevel;
         readonly string path;
-        readonly uint count;
+        uint count;
         long maxBytes;
 
 
@@ -64,6 +64,11 @@ namespace FrogExtractorLibrary.Logs.File
         public void SetMaxBytes(long maxBytes)
         {
             this.maxBytes = maxBytes;
+        }
+
+        public void SetCount(uint count)
+        {
+            this.count = count;
         }
 
         /// <summary>

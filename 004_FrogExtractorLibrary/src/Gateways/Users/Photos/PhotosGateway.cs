@@ -35,28 +35,29 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
             Dictionary<string, byte[]> output_data = _ExtractPhotosData(school);
             foreach (string ident in output_data.Keys)
             {
-                Image image = new Bitmap(new MemoryStream(output_data[ident]));
-                    
-                if (image.Width > 0 && image.Height > 0)
+                using (Image image = new Bitmap(new MemoryStream(output_data[ident])))
                 {
-                    ImageFormat format = GetImageFormat(output_data[ident]);
-                    // The extension comes from the ImageFormat name, e.g. id 123 with PNG bytes
-                    // gives "123.Png".
-                    string filename = String.Format("{0}.{1}", ident, format.ToString());
-
-                    var file_path = Path.Combine(folder, filename);
-
-                    // Saves through a copy of the decoded image rather than the image itself.
-                    using (Bitmap bitmap = new Bitmap(image))
+                    if (image.Width > 0 && image.Height > 0)
                     {
-                        bitmap.Save(file_path, format);
+                        ImageFormat format = GetImageFormat(output_data[ident]);
+                        // The extension comes from the ImageFormat name, e.g. id 123 with PNG bytes
+                        // gives "123.Png".
+                        string filename = String.Format("{0}.{1}", ident, format.ToString());
+
+                        var file_path = Path.Combine(folder, filename);
+
+                        // Saves through a copy of the decoded image rather than the image itself.
+                        using (Bitmap bitmap = new Bitmap(image))
+                        {
+                            bitmap.Save(file_path, format);
+                        }
+
+                        Photo temp_photo = new Photo();
+                        temp_photo.Id = ident;
+                        temp_photo.LocalFilename = file_path;
+
+                        output.Add(temp_photo);
                     }
-
-                    Photo temp_photo = new Photo();
-                    temp_photo.Id = ident;
-                    temp_photo.LocalFilename = file_path;
-
-                    output.Add(temp_photo);
                 }
             }
 
