@@ -174,12 +174,8 @@ namespace VelmeRia.Controls.Diagnostic
             // afterwards.
             if (row != null)
             {
-                // ListChanged calls this through the dispatcher, so this Invoke runs at once on the
-                // UI thread. Color is a struct, so the captured value is fixed.
-                data_grid_tests.Dispatcher.Invoke(() =>
-                {
-                    row.Background = new SolidColorBrush(colour);
-                });
+                // Both callers run on the UI thread (ListChanged through the dispatcher).
+                row.Background = new SolidColorBrush(colour);
             }
         }
 
