@@ -63,7 +63,7 @@ namespace Documents
                 }
                 
                 //Categories
-                Dictionary<string, string> cateogory_keys = new Dictionary<string, string>();
+                Dictionary<string, string> category_keys = new Dictionary<string, string>();
                 List<string> category_ids_list = new List<string>();
                 List<FrogExtractorLibrary.Data.Documents.Category> categories = extract.GetCategories();
                 extract.Log("Extracting Categories:");
@@ -73,7 +73,7 @@ namespace Documents
                     category_ids_list.Add(category.Id.ToString());
                     // Dictionary.Add throws on a duplicate category id, so repeating an id in
                     // -categories ends the run.
-                    cateogory_keys.Add(category.Id, extract.ImportCategory(category));
+                    category_keys.Add(category.Id, extract.ImportCategory(category));
                 }
                 
                 //Years
@@ -195,7 +195,7 @@ namespace Documents
                                     // Throws KeyNotFoundException when the document's category was
                                     // not imported above, and that is logged as a conversion
                                     // failure.
-                                    extract.ImportDocument(document, student_uuid, cateogory_keys[document.Category], file_pdf);
+                                    extract.ImportDocument(document, student_uuid, category_keys[document.Category], file_pdf);
                                 }
                                 else
                                 {
