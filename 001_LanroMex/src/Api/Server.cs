@@ -218,14 +218,14 @@ namespace LanroMex.Api
 				var index = xmlString.IndexOf("<?xml version=\"1.0\"?>", StringComparison.Ordinal);
 				if (index == -1)
 				{
-					var responseSample = xmlString.IndexOf("\r\n", StringComparison.Ordinal);
-					if (responseSample == -1)
+					var sampleLength = xmlString.IndexOf("\r\n", StringComparison.Ordinal);
+					if (sampleLength == -1)
 					{
 						// With no line break in the reply, the message shows at most its first 100
 						// characters. The full reply is kept in Data["response"].
-						responseSample = (100 > xmlString.Length ? xmlString.Length : 100);
+						sampleLength = (100 > xmlString.Length ? xmlString.Length : 100);
 					}
-					var firstLine = xmlString.Substring(0, responseSample);
+					var firstLine = xmlString.Substring(0, sampleLength);
 					var xmlException = new XmlException("Not an XML response:\r\n" + firstLine);
 					xmlException.Data.Add("response", xmlString);
 					throw xmlException;
