@@ -55,7 +55,7 @@ namespace PASSExtractorLibrary.Gateways
 
             // The table name is built from the "schoolcode" custom setting, so each school reads
             // its own prefixed table; @academicyear is expected to be bound by Client.RunSQL.
-            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
+            DataTable data = ClientFactory.Instance().Build(school).RunSQL(
                 "SELECT DISTINCT SUBJECT_CODE, SUBJECT_DESCRIPTION, SUBJECT_CATEGORY, SUBJECT_FACULTY, SUBJECT_DEPARTMENT, SUBJECT_HEAD, SUBJECT_HEAD_NAME FROM "
                     + school.CustomSettings["schoolcode"] + "_AC_SUBJECT_SETS WHERE ACADEMIC_YEAR = @academicyear;"
                 );
@@ -75,7 +75,7 @@ namespace PASSExtractorLibrary.Gateways
 
             // Reads the all-years table with no year filter, so subjects no longer taught are
             // included alongside current ones.
-            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
+            DataTable data = ClientFactory.Instance().Build(school).RunSQL(
                 "SELECT DISTINCT SUBJECT_CODE, SUBJECT_DESCRIPTION, SUBJECT_CATEGORY, SUBJECT_FACULTY, SUBJECT_DEPARTMENT, SUBJECT_HEAD, SUBJECT_HEAD_NAME FROM "
                     + school.CustomSettings["schoolcode"] + "_AC_SUBJECT_SETS_ALL_YEARS"
                 );

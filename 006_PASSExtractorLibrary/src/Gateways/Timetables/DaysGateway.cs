@@ -50,7 +50,7 @@ namespace PASSExtractorLibrary.Gateways.Timetables
 
                 // DISTINCT is over timetable, day number and name, so one day with two spellings
                 // of its name yields two Days with the same Id.
-                DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL("SELECT DISTINCT TIME_TABLE, DAY_NUMBER, Day_Name FROM " + school.CustomSettings["schoolcode"] + "_AC_TIMETABLE;");
+                DataTable data = ClientFactory.Instance().Build(school).RunSQL("SELECT DISTINCT TIME_TABLE, DAY_NUMBER, Day_Name FROM " + school.CustomSettings["schoolcode"] + "_AC_TIMETABLE;");
 
                 foreach (DataRow row in data.Rows)
                 {

@@ -62,7 +62,7 @@ namespace PASSExtractorLibrary.Gateways.Users
 
             // Only living adult contacts flagged as parents are read; unlike the relationships
             // query, RESTRICT_VISIBILITY is not filtered here.
-            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL("SELECT * FROM " + school.CustomSettings["schoolcode"] + "_AD_CURR_CONTACT WHERE ADULT = 'Y' AND PARENT = 'Y' AND DECEASED = 'N'");
+            DataTable data = ClientFactory.Instance().Build(school).RunSQL("SELECT * FROM " + school.CustomSettings["schoolcode"] + "_AD_CURR_CONTACT WHERE ADULT = 'Y' AND PARENT = 'Y' AND DECEASED = 'N'");
 
             foreach (DataRow row in data.Rows)
             {

@@ -90,7 +90,7 @@ namespace PASSExtractorLibrary.Gateways.Users
         {
             // STATUS must be exactly 'Non Academic'; staff with any other status fall into neither
             // this list nor the teaching list.
-            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
+            DataTable data = ClientFactory.Instance().Build(school).RunSQL(
                 "SELECT * FROM " + school.CustomSettings["schoolcode"] + "_ST_DETAILS WHERE IN_USE = 'Y' AND STATUS = 'Non Academic';"
                 );
             List<Staff> results = new List<Staff>();
@@ -111,7 +111,7 @@ namespace PASSExtractorLibrary.Gateways.Users
         protected override List<Staff> _ExtractTeaching(School school)
         {
             // STATUS must be exactly 'Academic'; IN_USE = 'Y' excludes staff no longer active.
-            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
+            DataTable data = ClientFactory.Instance().Build(school).RunSQL(
                 "SELECT * FROM " + school.CustomSettings["schoolcode"] + "_ST_DETAILS WHERE IN_USE = 'Y' AND STATUS = 'Academic';"
                 );
             List<Staff> results = new List<Staff>();

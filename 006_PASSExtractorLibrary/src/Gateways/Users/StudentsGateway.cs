@@ -81,7 +81,7 @@ namespace PASSExtractorLibrary.Gateways.Users
             // Unlike the other queries, these tables are not prefixed with the school code; the
             // school is filtered by @schoolcode and the year by @academicyear. Rows need an in-use
             // pupil, an in-use form for that year and school, and an in-use name record.
-            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
+            DataTable data = ClientFactory.Instance().Build(school).RunSQL(
                 "SELECT CD.*, CF.*, NA.* FROM PUPIL as CD" +
                 " JOIN FORM as CF ON CD.FORM = CF.CODE AND CF.ACADEMIC_YEAR = CD.ACADEMIC_YEAR AND CF.SCHOOL = CD.SCHOOL" +
                 " JOIN NAME as NA ON NA.NAME_ID = CD.NAME_ID" +

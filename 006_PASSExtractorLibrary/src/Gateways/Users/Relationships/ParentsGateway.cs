@@ -53,7 +53,7 @@ namespace PASSExtractorLibrary.Gateways.Users.Relationships
 
             // One row per contact per child; the join on PUPIL_NAME_ID links each contact to that
             // pupil's details of the academic year, and contacts with restricted visibility are left out.
-            DataTable data = (ClientFactory.Instance().Build(school) as Client).RunSQL(
+            DataTable data = ClientFactory.Instance().Build(school).RunSQL(
                 "SELECT CC.*, CD.PUPIL_ID, CD.PUPIL_NAME_ID FROM " + school.CustomSettings["schoolcode"] +
                 "_AD_CURR_CONTACT AS CC JOIN " + school.CustomSettings["schoolcode"] +
                 "_AD_CURR_DETAILS AS CD ON CD.PUPIL_NAME_ID = CC.PUPIL_NAME_ID AND CD.ACADEMIC_YEAR = @academicyear WHERE CC.ADULT = 'Y' AND CC.RESTRICT_VISIBILITY = 'N' AND CC.PARENT = 'Y' AND CC.DECEASED = 'N'"
