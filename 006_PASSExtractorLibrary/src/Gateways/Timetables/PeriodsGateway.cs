@@ -46,10 +46,10 @@ namespace PASSExtractorLibrary.Gateways.Timetables
                 p.Name = r["DESCRIPTION"].ToString();
                 // The day id is the period id without its period number.
                 p.DayId = r["TIME_TABLE"].ToString() + "#" + r["DAY_NUMBER"].ToString();
-                int i = 0;
+                int order = 0;
                 // A non-numeric period number leaves the order at 0.
-                Int32.TryParse(r["PERIOD_NUM"].ToString(),out i);
-                p.Order = i;
+                Int32.TryParse(r["PERIOD_NUM"].ToString(),out order);
+                p.Order = order;
                 periods.Add(p);
             }
             return periods;
