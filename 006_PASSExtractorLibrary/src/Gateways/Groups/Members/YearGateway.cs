@@ -6,7 +6,7 @@ using System.Data;
 namespace PASSExtractorLibrary.Gateways.Groups.Members
 {
     /// <summary>
-    /// Year-group membership gateway, the one category in this set that reports data as available.
+    /// Year-group membership gateway, which reports data as available.
     /// </summary>
     public class YearGateway : FrogExtractorLibrary.Gateways.Groups.Members.YearGateway
     {
@@ -48,7 +48,7 @@ namespace PASSExtractorLibrary.Gateways.Groups.Members
             // the table names lose their prefix.
             string schoolcode = new string((Convert.ToString(school.CustomSettings["schoolcode"]) ?? "").Where(c => char.IsLetterOrDigit(c) || c == '_').ToArray());
 
-            // A new client is built for each extract. An empty result gives an empty list, not
+            // The school's cached client runs the query. An empty result gives an empty list, not
             // null.
             foreach (DataRow database_row in ClientFactory.Instance().Build(school).RunSQL("SELECT DISTINCT CY.FORM_YEAR_ID, CD.PUPIL_NAME_ID, CD.PUPIL_ID " +
                 "FROM " + schoolcode + "_AD_CURR_FORM_YEARS AS CY " +
