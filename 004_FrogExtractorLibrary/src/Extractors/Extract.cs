@@ -146,19 +146,19 @@ namespace FrogExtractorLibrary.Extractors
         }
 
         /// <summary>
-        /// Copies every entry of b into a with overwrite, changes a in place and returns it.
-        /// Passing a null dictionary as b throws.
+        /// Copies every entry of source into target with overwrite, changes target in place and
+        /// returns it. Passing a null dictionary as source throws.
         /// </summary>
-        Dictionary<string,T> MergeDictionaries<T>(Dictionary<string, T> a, Dictionary<string, T> b)
+        Dictionary<string,T> MergeDictionaries<T>(Dictionary<string, T> target, Dictionary<string, T> source)
         {
-            foreach(string guid in b.Keys)
+            foreach(string guid in source.Keys)
             {
                 // The indexer is used instead of Add so a duplicate key replaces the entry rather
                 // than throwing.
-                a[guid] = b[guid];
+                target[guid] = source[guid];
             }
 
-            return a;
+            return target;
         }
     }
 }
