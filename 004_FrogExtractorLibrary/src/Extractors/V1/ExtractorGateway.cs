@@ -1167,7 +1167,7 @@ namespace FrogExtractorLibrary.Extractors.V1
                 instance = new ExtractorGateway(controller);
             }
 
-            return (ExtractorGateway)instance;
+            return instance;
         }
 
         /// <summary>
