@@ -955,10 +955,10 @@ namespace FrogExtractorLibrary.Extractors.V2 {
                 // plus one year. Because of this, the empty-date branches below are reached only
                 // when a date was explicitly set to DateTime.MinValue.
                 if (!(history.From.HasValue)) {
-                    history.From = new DateTime?(DateTime.Today.AddYears(-1));
+                    history.From = DateTime.Today.AddYears(-1);
                 }
                 if (!(history.To.HasValue)) {
-                    history.To = new DateTime?(DateTime.Today.AddYears(+1));
+                    history.To = DateTime.Today.AddYears(+1);
                 }
                 xwriter.WriteElementString("ID", extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + history.Id);
                 if (string.IsNullOrEmpty(history.GradesetId)) {
@@ -1434,7 +1434,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
         /// threads making the first call at once can each construct a gateway.
         /// </summary>
         public static ExtractorGateway Instance(Controller controller) {
-            if ((instance == null)) {
+            if (instance == null) {
                 instance = new ExtractorGateway(controller);
             }
             return instance;
