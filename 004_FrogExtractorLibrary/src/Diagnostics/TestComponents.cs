@@ -338,7 +338,7 @@ namespace FrogExtractorLibrary.Diagnostics
 					// NOTE: List contains check.
 					else if (this.collections[destination].GetType().GetInterface("IList") != null)
 					{
-						PropertyInfo propertyInfo = ((IList)this.collections[destination])
+						PropertyInfo propertyInfo = this.collections[destination]
 							.GetType().GetGenericArguments()[0].GetProperty("Id");
 						if (this.collections[destination] != null)
 						{
@@ -383,7 +383,7 @@ namespace FrogExtractorLibrary.Diagnostics
 				this.hasParams = hasParams;
 				this.extract = extract;
 				this.extractParams = extractParams;
-				this.collection = (ICollection)collection;
+				this.collection = collection;
             }
 
 			public TestResultObject Execute()
@@ -458,7 +458,7 @@ namespace FrogExtractorLibrary.Diagnostics
 				this.name = name;
 				this.key = key;
 				this.exists = exists;
-				this.collection = (ICollection)collection;
+				this.collection = collection;
 				this.source = source;
 			}
 
