@@ -3,7 +3,7 @@ namespace FrogExtractorLibrary.Data.Assessment
     /// <summary>
     /// Value kind held by an assessment aspect.
     /// </summary>
-    public enum AspecType
+    public enum AspectType
     {
         Age,
         Grade,
