@@ -203,12 +203,12 @@ namespace FrogExtractorLibrary.CommandLine
                         behaviour_timespan = DateRange.Parse(arguments["BE"].Parameter);
                     }
 
-                    // belongings is filled here, but RunExtract receives only the schools.
-                    Dictionary<TimeSpanExtractType, DateRange> belongings = new Dictionary<TimeSpanExtractType, DateRange>();
-                    belongings.Add(TimeSpanExtractType.Assessment, assessment_timespan);
-                    belongings.Add(TimeSpanExtractType.AttendanceLesson, attendance_lesson_timespan);
-                    belongings.Add(TimeSpanExtractType.AttendanceRegistration, attendance_reg_timespan);
-                    belongings.Add(TimeSpanExtractType.Behaviour, behaviour_timespan);
+                    // timespans is filled here, but RunExtract receives only the schools.
+                    Dictionary<TimeSpanExtractType, DateRange> timespans = new Dictionary<TimeSpanExtractType, DateRange>();
+                    timespans.Add(TimeSpanExtractType.Assessment, assessment_timespan);
+                    timespans.Add(TimeSpanExtractType.AttendanceLesson, attendance_lesson_timespan);
+                    timespans.Add(TimeSpanExtractType.AttendanceRegistration, attendance_reg_timespan);
+                    timespans.Add(TimeSpanExtractType.Behaviour, behaviour_timespan);
 
                     controller.RunExtract(schools);
                 }
