@@ -242,9 +242,9 @@ namespace FrogExtractorLibrary.CommandLine
             {
                 // Only "all", "staff" or "students" do anything. Any other value, or none,
                 // silently skips photos.
-                string str = arguments["P"].Parameter;
+                string photos = arguments["P"].Parameter;
 
-                if (str == "all" || str == "staff")
+                if (photos == "all" || photos == "staff")
                 {
                     // Extract photos?
                     if (arguments.Has("X"))
@@ -259,7 +259,7 @@ namespace FrogExtractorLibrary.CommandLine
                     }
                 }
 
-                if (str == "all" || str == "students")
+                if (photos == "all" || photos == "students")
                 {
                     // Extract photos?
                     if (arguments.Has("X"))
