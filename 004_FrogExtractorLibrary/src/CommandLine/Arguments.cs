@@ -137,7 +137,7 @@ namespace FrogExtractorLibrary.CommandLine
         public static Arguments ParseString(string command_line)
         {
             // split on dash, do not want to get rid of the ones inside the strings
-            string[] split1 = command_line.Split(new string[]{" -"},StringSplitOptions.RemoveEmptyEntries);
+            string[] pieces = command_line.Split(new string[]{" -"},StringSplitOptions.RemoveEmptyEntries);
             // store args
             List<string> args = new List<string>();
 
@@ -145,10 +145,10 @@ namespace FrogExtractorLibrary.CommandLine
             string tmp = string.Empty;
 
             // go through the split args
-            for (int i = 1; i < split1.Length; ++i)
+            for (int i = 1; i < pieces.Length; ++i)
             {
                 // restore dash since we killed it with the split
-                tmp = "-" + split1[i];
+                tmp = "-" + pieces[i];
 
                 // split on first space
                 foreach (string str in tmp.Split(new char[] { ' ' }, 2))
