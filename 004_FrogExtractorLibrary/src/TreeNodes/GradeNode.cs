@@ -28,9 +28,8 @@ namespace FrogExtractorLibrary.TreeNodes
         {
             GradeNode left = (GradeNode)objectX;
             GradeNode right = (GradeNode)objectY;
-            // Casting to object selects the non-generic CompareTo overload. Both arguments must be
-            // GradeNode, or the cast throws.
-            return left.Grade.CompareTo((object)right.Grade);
+            // Both arguments must be GradeNode, or the cast throws.
+            return left.Grade.CompareTo(right.Grade);
         }
     }
 

@@ -30,9 +30,8 @@ namespace FrogExtractorLibrary.TreeNodes
             GradesetNode left = (GradesetNode)objectX;
             GradesetNode right = (GradesetNode)objectY;
 
-            // The object cast selects the non-generic overload. Any argument that is not a
-            // GradesetNode throws InvalidCastException.
-            return left.Gradeset.CompareTo((object)right.Gradeset);
+            // Any argument that is not a GradesetNode throws InvalidCastException.
+            return left.Gradeset.CompareTo(right.Gradeset);
         }
     }
 

@@ -29,9 +29,8 @@ namespace FrogExtractorLibrary.TreeNodes
             GroupNode left = (GroupNode)objectX;
             GroupNode right = (GroupNode)objectY;
 
-            // The object cast selects the non-generic overload. Any argument that is not a
-            // GroupNode throws InvalidCastException.
-            return left.Group.CompareTo((object)right.Group);
+            // Any argument that is not a GroupNode throws InvalidCastException.
+            return left.Group.CompareTo(right.Group);
         }
     }
 

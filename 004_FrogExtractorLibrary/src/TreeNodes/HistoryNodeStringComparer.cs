@@ -29,7 +29,7 @@ namespace FrogExtractorLibrary.TreeNodes
             HistoryNode right = (HistoryNode)objectY;
 
             // Either argument that is not a HistoryNode throws InvalidCastException.
-            return left.History.CompareTo((object)right.History);
+            return left.History.CompareTo(right.History);
         }
     }
 }

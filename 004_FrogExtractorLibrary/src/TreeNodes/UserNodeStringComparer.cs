@@ -29,7 +29,7 @@ namespace FrogExtractorLibrary.TreeNodes
             UserNode right = (UserNode)objectY;
 
             // Either argument that is not a UserNode throws InvalidCastException.
-            return left.User.CompareTo((object)right.User);
+            return left.User.CompareTo(right.User);
         }
     }
 }
