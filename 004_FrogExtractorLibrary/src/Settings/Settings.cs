@@ -497,10 +497,10 @@ namespace FrogExtractorLibrary.Settings
         }
 
         [XmlIgnore]
-        public Boolean BypasProxy
+        public Boolean BypassProxy
         {
-            get { return this.Settings.Basic.BypasProxy; }
-            set { this.Settings.Basic.BypasProxy = value; }
+            get { return this.Settings.Basic.BypassProxy; }
+            set { this.Settings.Basic.BypassProxy = value; }
         }
 
         [XmlIgnore]
@@ -991,7 +991,7 @@ namespace FrogExtractorLibrary.Settings
         public String ProxyPassword { get; set; }
 
         [XmlElement(ElementName = "BypassProxy")]
-        public Boolean BypasProxy { get; set; }
+        public Boolean BypassProxy { get; set; }
 
         [XmlElement(ElementName = "Ssl")]
         public Boolean Ssl { get; set; }
@@ -1024,7 +1024,7 @@ namespace FrogExtractorLibrary.Settings
             this.ProxyPort = String.Empty;
             this.ProxyUsername = String.Empty;
             this.ProxyPassword = String.Empty;
-            this.BypasProxy = false;
+            this.BypassProxy = false;
             this.Ssl = true;
             this.Retries = 3;
             this.ExtractVersion = 1;
