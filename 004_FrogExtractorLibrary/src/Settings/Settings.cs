@@ -614,11 +614,11 @@ namespace FrogExtractorLibrary.Settings
             return this.ApiServer.GetOAuthAuthorizationUri();
         }
 
-        public void GetAccessToken(String oauthVarifier)
+        public void GetAccessToken(String oauthVerifier)
         {
-            AccessToken AccessToken = this.ApiServer.GetOAuthAccessToken(oauthVarifier);
-            this.Settings.Basic.OAuthPublic = AccessToken.Key;
-            this.Settings.Basic.OAuthPrivate = AccessToken.Secret;
+            AccessToken accessToken = this.ApiServer.GetOAuthAccessToken(oauthVerifier);
+            this.Settings.Basic.OAuthPublic = accessToken.Key;
+            this.Settings.Basic.OAuthPrivate = accessToken.Secret;
         }
 
         public ResponseStatus ValidateOAuth(bool bypass)
