@@ -585,8 +585,8 @@ namespace FrogExtractorLibrary.Settings
 
             if (!String.IsNullOrEmpty(this.ProxyHost) && !String.IsNullOrEmpty(this.ProxyPort))
             {
-                int portNumer = int.Parse(this.ProxyPort);
-                webProxy = new WebProxy(this.ProxyHost, portNumer);
+                int portNumber = int.Parse(this.ProxyPort);
+                webProxy = new WebProxy(this.ProxyHost, portNumber);
                 if ((this.ProxyUsername != String.Empty) && (this.ProxyPassword != String.Empty))
                 {
                     webProxy.Credentials = new NetworkCredential(this.ProxyUsername, this.ProxyPassword);
