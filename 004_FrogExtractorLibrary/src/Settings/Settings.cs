@@ -675,19 +675,19 @@ namespace FrogExtractorLibrary.Settings
 
         public String FullFrogServer()
         {
-            String TestLocation = String.Empty;
+            String location = String.Empty;
 
             if (!this.SSL && this.EndPoint != EndPoint.FrogOS)
             {
-                TestLocation = "http://" + this.Settings.Basic.FrogServer;
+                location = "http://" + this.Settings.Basic.FrogServer;
             }
             else
             {
-                TestLocation = "https://" + this.Settings.Basic.FrogServer;
+                location = "https://" + this.Settings.Basic.FrogServer;
             }
 
 
-            return TestLocation;
+            return location;
         }
     }
 
