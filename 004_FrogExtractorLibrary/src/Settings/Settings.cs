@@ -926,8 +926,8 @@ namespace FrogExtractorLibrary.Settings
                 value = value.Remove(0, 9);
                 DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
                 MemoryStream stream = new MemoryStream(Convert.FromBase64String(value));
-                CryptoStream stream2 = new CryptoStream(stream, provider.CreateDecryptor(this.enc_key, this.enc_vec), CryptoStreamMode.Read);
-                return new StreamReader(stream2).ReadToEnd();
+                CryptoStream cryptoStream = new CryptoStream(stream, provider.CreateDecryptor(this.enc_key, this.enc_vec), CryptoStreamMode.Read);
+                return new StreamReader(cryptoStream).ReadToEnd();
             }
             else
             {
@@ -945,11 +945,11 @@ namespace FrogExtractorLibrary.Settings
             {
                 DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
                 MemoryStream stream = new MemoryStream();
-                CryptoStream stream2 = new CryptoStream(stream, provider.CreateEncryptor(this.enc_key, this.enc_vec), CryptoStreamMode.Write);
-                StreamWriter writer = new StreamWriter(stream2);
+                CryptoStream cryptoStream = new CryptoStream(stream, provider.CreateEncryptor(this.enc_key, this.enc_vec), CryptoStreamMode.Write);
+                StreamWriter writer = new StreamWriter(cryptoStream);
                 writer.Write(value);
                 writer.Flush();
-                stream2.FlushFinalBlock();
+                cryptoStream.FlushFinalBlock();
                 writer.Flush();
                 return "!=!enc!=!" + Convert.ToBase64String(stream.GetBuffer(), 0, (int)stream.Length);
             }
