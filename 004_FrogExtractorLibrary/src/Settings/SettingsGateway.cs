@@ -209,10 +209,10 @@ namespace FrogExtractorLibrary.Settings
             {
                 case EncryptionType.DES:
                     System.Security.Cryptography.DESCryptoServiceProvider des = new System.Security.Cryptography.DESCryptoServiceProvider();
-                    MemoryStream v = new MemoryStream(Convert.FromBase64String(this.Value));
-                    System.Security.Cryptography.CryptoStream c = new System.Security.Cryptography.CryptoStream(v, des.CreateDecryptor(encKey, encVec), System.Security.Cryptography.CryptoStreamMode.Read);
-                    StreamReader sr2 = new StreamReader(c);
-                    return sr2.ReadToEnd();
+                    MemoryStream stream = new MemoryStream(Convert.FromBase64String(this.Value));
+                    System.Security.Cryptography.CryptoStream cryptoStream = new System.Security.Cryptography.CryptoStream(stream, des.CreateDecryptor(encKey, encVec), System.Security.Cryptography.CryptoStreamMode.Read);
+                    StreamReader reader = new StreamReader(cryptoStream);
+                    return reader.ReadToEnd();
             }
             return Value;
         }
@@ -223,14 +223,14 @@ namespace FrogExtractorLibrary.Settings
             {
                 case EncryptionType.DES:
                     System.Security.Cryptography.DESCryptoServiceProvider des = new System.Security.Cryptography.DESCryptoServiceProvider();
-                    MemoryStream v = new MemoryStream();
-                    System.Security.Cryptography.CryptoStream c = new System.Security.Cryptography.CryptoStream(v, des.CreateEncryptor(encKey, encVec), System.Security.Cryptography.CryptoStreamMode.Write);
-                    StreamWriter sr = new StreamWriter(c);
-                    sr.Write(value);
-                    sr.Flush();
-                    c.FlushFinalBlock();
-                    sr.Flush();
-                    Value = Convert.ToBase64String(v.GetBuffer(), 0, (int)v.Length);
+                    MemoryStream stream = new MemoryStream();
+                    System.Security.Cryptography.CryptoStream cryptoStream = new System.Security.Cryptography.CryptoStream(stream, des.CreateEncryptor(encKey, encVec), System.Security.Cryptography.CryptoStreamMode.Write);
+                    StreamWriter writer = new StreamWriter(cryptoStream);
+                    writer.Write(value);
+                    writer.Flush();
+                    cryptoStream.FlushFinalBlock();
+                    writer.Flush();
+                    Value = Convert.ToBase64String(stream.GetBuffer(), 0, (int)stream.Length);
                     break;
                 default:
                     this.Value = value;
