@@ -170,18 +170,18 @@ namespace FrogExtractorLibrary.Settings
 
         public SchoolSchedule GetByKey( String key )
         {
-            SchoolSchedule r = new SchoolSchedule();
+            SchoolSchedule result = new SchoolSchedule();
 
-            foreach (SchoolSchedule p in this)
+            foreach (SchoolSchedule schedule in this)
             {
-                if ( p.Key == key)
+                if ( schedule.Key == key)
                 {
-                    r = p;
+                    result = schedule;
                     break;
                 }
             }
 
-            return r;
+            return result;
         }
     }
 
