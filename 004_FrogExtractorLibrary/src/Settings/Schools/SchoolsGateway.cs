@@ -75,8 +75,8 @@ namespace FrogExtractorLibrary.Settings.Schools
                 controller.Logs().LogDebug(null, "Settings not in cache.");
                 using (Stream stream = new StreamReader(SettingsPath(guid)).BaseStream)
                 {
-                    XmlSerializer serilizer = new XmlSerializer(typeof(School));
-                    school = (School)serilizer.Deserialize(stream);
+                    XmlSerializer serializer = new XmlSerializer(typeof(School));
+                    school = (School)serializer.Deserialize(stream);
                 }
                 InitApiServer(school);
                 cache.Add(school.Guid, school);
@@ -128,8 +128,8 @@ namespace FrogExtractorLibrary.Settings.Schools
             controller.Logs().LogDebug(null, "Saving settings.");
             using (FileStream fs = new FileStream(SettingsPath(school.Guid), System.IO.FileMode.Create, System.IO.FileAccess.Write))
             {
-                XmlSerializer serilizer = new XmlSerializer(typeof(School));
-                serilizer.Serialize(fs, school);
+                XmlSerializer serializer = new XmlSerializer(typeof(School));
+                serializer.Serialize(fs, school);
             }
 
             // Update the cache.
