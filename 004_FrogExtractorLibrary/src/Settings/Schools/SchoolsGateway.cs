@@ -139,7 +139,6 @@ namespace FrogExtractorLibrary.Settings.Schools
 
         private DirectoryInfo SchoolDirectory()
         {
-            new DirectoryInfo(controller.InstallationPath() + "Schools/").ToString();
             return new DirectoryInfo(controller.InstallationPath() + "Schools/");
         }
 
