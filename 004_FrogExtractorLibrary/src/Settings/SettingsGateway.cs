@@ -472,7 +472,7 @@ namespace FrogExtractorLibrary.Settings
         private SettingsGateway(Controller controller)
         {
             this.controller = controller;
-            this.filePath = filePath = controller.InstallationPath() + "settings.xml";
+            this.filePath = controller.InstallationPath() + "settings.xml";
             this.controller.Logs().LogDebug(null, "Using '" + this.filePath + "' for settings gateway path");
         }
 
