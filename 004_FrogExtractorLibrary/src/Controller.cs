@@ -336,7 +336,7 @@ namespace FrogExtractorLibrary
 
         public SettingsGateway Settings()
         {
-            Logs().LogDebug((School)null, "Getting settings gateway instance.");
+            Logs().LogDebug(null, "Getting settings gateway instance.");
 
             return SettingsGateway.Instance(this);
         }
@@ -690,7 +690,7 @@ namespace FrogExtractorLibrary
 
         public DiagnosticsGateway Diagnostics()
         {
-            Logs().LogDebug((School)null, "Getting diagnostics gateway instance.");
+            Logs().LogDebug(null, "Getting diagnostics gateway instance.");
 
             return DiagnosticsGateway.Instance(this);
         }

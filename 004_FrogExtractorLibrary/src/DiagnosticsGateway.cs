@@ -34,7 +34,7 @@ namespace FrogExtractorLibrary {
 
         public TestsGateway Tests()
         {
-            controller.Logs().LogDebug((FrogExtractorLibrary.Settings.School)null, "Getting tests gateway instance.");
+            controller.Logs().LogDebug(null, "Getting tests gateway instance.");
 
             return TestsGateway.Instance(controller);
         }
