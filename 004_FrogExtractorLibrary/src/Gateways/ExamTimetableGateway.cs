@@ -49,11 +49,11 @@ namespace FrogExtractorLibrary.Gateways
         {
             var dict = new Dictionary<string, ExamTimetable>();
 
-            foreach (var cycle in exam_timetables)
+            foreach (var exam_timetable in exam_timetables)
             {
-                if (!dict.ContainsKey(cycle.Id))
+                if (!dict.ContainsKey(exam_timetable.Id))
                 {
-                    dict.Add(cycle.Id, cycle);
+                    dict.Add(exam_timetable.Id, exam_timetable);
                 }
             }
 
