@@ -51,11 +51,11 @@ namespace FrogExtractorLibrary.Gateways.Gradesets
         /// The first history entry for each Id is kept and later duplicates are dropped. A null Id
         /// throws.
         /// </summary>
-        private Dictionary<string, History> AddToDictionary(List<History> historys)
+        private Dictionary<string, History> AddToDictionary(List<History> histories)
         {
             Dictionary<string, History> dictionary = new Dictionary<string, History>();
 
-            foreach (History history in historys)
+            foreach (History history in histories)
             {
                 if (!dictionary.ContainsKey(history.Id))
                 {
