@@ -106,14 +106,14 @@ namespace FrogExtractorLibrary.Gateways.Users
         }
 
         /// <summary>
-        /// Mutates and returns priority_staff. Despite the names, entries from secondary_staff
-        /// overwrite any with the same key, so the second argument wins on a clash.
+        /// Mutates and returns merge_staff. Entries from extracted_staff overwrite any with the same
+        /// key, so the second argument wins on a clash.
         /// </summary>
-        internal Dictionary<string, Staff> MergeDictionaries(Dictionary<string, Staff> priority_staff, Dictionary<string, Staff> secondary_staff)
+        internal Dictionary<string, Staff> MergeDictionaries(Dictionary<string, Staff> merge_staff, Dictionary<string, Staff> extracted_staff)
         {
-            secondary_staff.ToList().ForEach(x => priority_staff[x.Key] = x.Value);
+            extracted_staff.ToList().ForEach(x => merge_staff[x.Key] = x.Value);
 
-            return priority_staff;
+            return merge_staff;
         }
 
         /// <summary>

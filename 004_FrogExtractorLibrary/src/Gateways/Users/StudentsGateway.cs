@@ -159,14 +159,14 @@ namespace FrogExtractorLibrary.Gateways.Users
         }
 
         /// <summary>
-        /// Writes into priority_students and returns it; on a shared key the value from
-        /// secondary_students replaces the existing one.
+        /// Writes into merge_students and returns it; on a shared key the value from
+        /// extracted_students replaces the existing one.
         /// </summary>
-        internal Dictionary<string, Student> MergeDictionaries(Dictionary<string, Student> priority_students, Dictionary<string, Student> secondary_students)
+        internal Dictionary<string, Student> MergeDictionaries(Dictionary<string, Student> merge_students, Dictionary<string, Student> extracted_students)
         {
-            secondary_students.ToList().ForEach(x => priority_students[x.Key] = x.Value);
+            extracted_students.ToList().ForEach(x => merge_students[x.Key] = x.Value);
 
-            return priority_students;
+            return merge_students;
         }
 
         public Dictionary<string, Student> ExtractActive(School school)
