@@ -140,14 +140,14 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
         {
             if (Has(school))
             {
-                var ppl = _ExtractPhotos(school);
+                var photos = _ExtractPhotos(school);
 
                 var dict = new Dictionary<string, Photo>();
-                foreach (var person in ppl)
+                foreach (var photo in photos)
                 {
-                    if (!dict.ContainsKey(person.Id))
+                    if (!dict.ContainsKey(photo.Id))
                     {
-                        dict.Add(person.Id, person);
+                        dict.Add(photo.Id, photo);
                     }
                 }
 
@@ -189,14 +189,14 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
         {
             if (Has(school))
             {
-                var ppl = _ExtractPhotos(school);
+                var photos = _ExtractPhotos(school);
 
                 var dict = new Dictionary<string, Photo>();
-                foreach (var person in ppl)
+                foreach (var photo in photos)
                 {
-                    if (!dict.ContainsKey(person.Id))
+                    if (!dict.ContainsKey(photo.Id))
                     {
-                        dict.Add(person.Id, person);
+                        dict.Add(photo.Id, photo);
                     }
                 }
 
