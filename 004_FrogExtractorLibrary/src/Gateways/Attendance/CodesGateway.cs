@@ -270,7 +270,7 @@ namespace FrogExtractorLibrary.Gateways.Attendance
     public Data.Attendance.DFESDescription DFESMeaning(string mark)
     {
       Data.Attendance.DFESDescription return_value = Data.Attendance.DFESDescription.Unkown;
-      switch (mark.ToString().ToUpper())
+      switch (mark.ToUpper())
       {
         case "/" :
           return_value = Data.Attendance.DFESDescription.PresentAM;
