@@ -219,7 +219,7 @@ namespace FrogExtractorLibrary
 
                 // Import all PDF documents without conversion.
 
-                if (file.GetMimeTypeFromFileUsingExtension() == "application/pdf")
+                if (file.GetMimeTypeFromFileUsingExtension() == PdfConverter.PdfContentType)
                 {
                     export_document = true;
                 }
