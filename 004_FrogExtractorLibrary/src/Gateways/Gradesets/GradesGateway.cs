@@ -18,8 +18,8 @@ namespace FrogExtractorLibrary.Gateways.Gradesets
         {
             switch(school.EndPoint)
             {
-                // An unset EndPoint is treated the same as FrogOS.
-                case default(EndPoint):
+                // Frog3, the default EndPoint value, is treated the same as FrogOS.
+                case EndPoint.Frog3:
                 case EndPoint.FrogOS:
                     return _Has();
 
