@@ -358,7 +358,7 @@ namespace VelmeRia
         {
             if (UiDiagnosticsStateChanged != null)
             {
-                UiDiagnosticsStateChanged.Invoke(sender, new DiagnsoticsTabUiStateChangedEventArgs(isEnabled));
+                UiDiagnosticsStateChanged.Invoke(sender, new DiagnosticsTabUiStateChangedEventArgs(isEnabled));
             }
         }
 

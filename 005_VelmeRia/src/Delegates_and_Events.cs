@@ -13,11 +13,7 @@ namespace VelmeRia
     public delegate void BooleanParameterDelegate(bool request);
     public delegate bool BooleanResultDelegate();
     public delegate DateTime DateTimePickerDelegate(DatePicker datePicker);
-    /// <summary>
-    /// The event args type is spelled DiagnsoticsTabUiStateChangedEventArgs and must match that
-    /// declaration exactly.
-    /// </summary>
-    public delegate void DiagnosticsTabUiStateChangedEventHandler(object sender, DiagnsoticsTabUiStateChangedEventArgs e);
+    public delegate void DiagnosticsTabUiStateChangedEventHandler(object sender, DiagnosticsTabUiStateChangedEventArgs e);
     public delegate void ModalDialogHiddenEventHandler(object sender, ModalDialogHiddenEventArgs e);
     public delegate void SimpleSelectionChangedEvent(object sender, SimpleSelectionChangedEventArgs e);
     public delegate void VoidResultDelegate();

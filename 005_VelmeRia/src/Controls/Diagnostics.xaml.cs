@@ -34,7 +34,7 @@ namespace VelmeRia.Controls
         /// The tab that raised the change keeps its own state. Every other tab takes the new
         /// enabled state. Every tab's content must be a DiagnosticsTab, or the cast throws.
         /// </summary>
-        public void HandleUiDiagnosticsStateChanged (Object sender, DiagnsoticsTabUiStateChangedEventArgs e)
+        public void HandleUiDiagnosticsStateChanged (Object sender, DiagnosticsTabUiStateChangedEventArgs e)
         {
             foreach (TabItem item in tabControl_diagnostics.Items)
             {

@@ -3,11 +3,11 @@ namespace VelmeRia
     /// <summary>
     /// Carries whether the diagnostics tab UI was switched on or off.
     /// </summary>
-    public class DiagnsoticsTabUiStateChangedEventArgs
+    public class DiagnosticsTabUiStateChangedEventArgs
     {
         private bool isEnabled;
 
-        public DiagnsoticsTabUiStateChangedEventArgs(bool isEnabled)
+        public DiagnosticsTabUiStateChangedEventArgs(bool isEnabled)
         {
             this.isEnabled = isEnabled;
         }
