@@ -121,7 +121,7 @@ namespace VelmeRia
         /// Runs the extraction test only when forced or when the cache is empty, so a school with
         /// no grades is fetched again on every call.
         /// </summary>
-        public Dictionary<string, List<FrogExtractorLibrary.Data.Gradesets.Grade>> GetGradesByGradsetHistoryId(bool forceRefresh)
+        public Dictionary<string, List<FrogExtractorLibrary.Data.Gradesets.Grade>> GetGradesByGradesetHistoryId(bool forceRefresh)
         {
             if (forceRefresh || gradesByGradesetHistoryId.Count == 0)
             {

@@ -81,7 +81,7 @@ namespace VelmeRia.Controls.Diagnostic
                 Backend.GetGradesetHistoriesByGradesetId(true);
 
                 statusWindow.Update("Please Wait...", "Loading Grades");
-                Backend.GetGradesByGradsetHistoryId(true);
+                Backend.GetGradesByGradesetHistoryId(true);
 
                 statusWindow.Update("Please Wait...", "Loading Gradesets");
                 AddTreeToItemsSource(Backend.GetGradesetNodes(true));
