@@ -116,13 +116,13 @@ namespace VelmeRia.Controls.Dialogs
             {
                 if (response.Lines[i].Type == ResponseLine.LineType.Error)
                 {
-                    string infomation = response.Lines[i].Message;
+                    string information = response.Lines[i].Message;
                     // An Empty line straight after an error continues its message. The length
                     // check stops this at the last line.
                     if (response.Lines.Length > (i+1) && response.Lines[i+1].Type == ResponseLine.LineType.Empty)
-                        infomation += string.Format("\r\n{0}", response.Lines[i + 1].Message);
-                    infomation += string.Format("\r\nschtasks /CREATE{0}", cargs);
-                    MessageBox.Show(infomation);
+                        information += string.Format("\r\n{0}", response.Lines[i + 1].Message);
+                    information += string.Format("\r\nschtasks /CREATE{0}", cargs);
+                    MessageBox.Show(information);
                 }
             }
         }
