@@ -268,10 +268,10 @@ namespace VelmeRia.Controls
             dialog.DefaultExt = ".csv";
             dialog.Filter = "CSV Files|*.csv";
 
-            bool? dialogresultdialog= dialog.ShowDialog();
+            bool? dialogResult= dialog.ShowDialog();
             // Only a confirmed choice (true) replaces the path. Cancelling (false) or a null
             // result leaves the typed text as it is.
-            if (dialogresultdialog.HasValue && dialogresultdialog.Value)
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 textBox_pupil_file.Text = dialog.FileName;
             }
@@ -438,9 +438,9 @@ namespace VelmeRia.Controls
             dialog.DefaultExt = ".csv";
             dialog.Filter = "CSV Files|*.csv";
 
-            bool? dialogresultdialog = dialog.ShowDialog();
+            bool? dialogResult = dialog.ShowDialog();
             // Only a confirmed choice replaces the path; cancel or null keeps the typed text.
-            if (dialogresultdialog.HasValue && dialogresultdialog.Value)
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 textBox_tstaff_file.Text = dialog.FileName;
             }
@@ -609,9 +609,9 @@ namespace VelmeRia.Controls
             dialog.DefaultExt = ".csv";
             dialog.Filter = "CSV Files|*.csv";
 
-            bool? dialogresultdialog = dialog.ShowDialog();
+            bool? dialogResult = dialog.ShowDialog();
             // Only a confirmed choice replaces the path; cancel or null keeps the typed text.
-            if (dialogresultdialog.HasValue && dialogresultdialog.Value)
+            if (dialogResult.HasValue && dialogResult.Value)
             {
                 textBox_staff_file.Text = dialog.FileName;
             }
