@@ -30,12 +30,11 @@ namespace VelmeRia.Controls.Diagnostic
 
         /// <summary>
         /// The ListChanged handler is attached before the bound items are set, so edits made during
-        /// setup still recolour rows. The cast assumes TestsAdvanced is a
-        /// BindingList&lt;TestComponent&gt;.
+        /// setup still recolour rows.
         /// </summary>
         protected override void _Initialise()
         {
-            (Backend.TestsAdvanced as BindingList<TestComponent>).ListChanged += new ListChangedEventHandler(testsAdvanced_ListChanged);
+            Backend.TestsAdvanced.ListChanged += new ListChangedEventHandler(testsAdvanced_ListChanged);
             SetChecked(checkBox_ignoreEmpty, TestComponents.IgnoreEmpty);
             SetChecked(checkBox_ignoreNull, TestComponents.IgnoreNull);
             SetGridItemsSource(Backend.TestsAdvanced);

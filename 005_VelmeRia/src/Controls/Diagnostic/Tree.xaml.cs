@@ -19,9 +19,8 @@ namespace VelmeRia.Controls.Diagnostic
         {
             base._Initialise();
 
-            // The cast throws InvalidCastException if TestsAdvanced is not a TestComponents. The
-            // tree is bound to the root list that BaseTests returns.
-            this.SetItemsSource(((FrogExtractorLibrary.Diagnostics.TestComponents)this.Backend.TestsAdvanced).BaseTests());
+            // The tree is bound to the root list that BaseTests returns.
+            this.SetItemsSource(this.Backend.TestsAdvanced.BaseTests());
         }
 
         private void SetItemsSource(List<TestComponent> collection)

@@ -55,7 +55,7 @@ namespace VelmeRia.Controls.Dialogs.Extracts
                     if (schedule.Behaviour.SpecificFrom != DateTime.MinValue)
                         dpFrom.SelectedDate = schedule.Behaviour.SpecificFrom;
                     if (schedule.Behaviour.SpecificTo != DateTime.MinValue)
-                        dpTo.SelectedDate = (DateTime?)schedule.Behaviour.SpecificTo;
+                        dpTo.SelectedDate = schedule.Behaviour.SpecificTo;
                 }
                 else
                 {
