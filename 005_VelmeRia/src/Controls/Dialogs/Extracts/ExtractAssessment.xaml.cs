@@ -21,7 +21,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.InitializeComponent();
          this.TurnOn();
          this.SetLast();
-         return;
       }
 
       /// <summary>
@@ -102,7 +101,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.dpTo.IsEnabled = false;
          this.gdFrom.Background = (System.Windows.Media.Brush)this.FindResource("FrogBlueBrush");
          this.gdSpecific.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
-         return;
       }
 
       public void SetSpecific() {
@@ -112,7 +110,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.dpTo.IsEnabled = true;
          this.gdSpecific.Background = (System.Windows.Media.Brush)this.FindResource("FrogBlueBrush");
          this.gdFrom.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
-         return;
       }
 
       public void TurnOn() {
@@ -139,7 +136,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          } else {
             this.SetSpecific();
          }
-         return;
       }
 
       public void TurnOff() {
@@ -151,27 +147,22 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.gdSpecific.IsEnabled = false;
          this.gdSpecific.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
          this.gdFrom.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
-         return;
       }
 
       private void radLast_Checked(object sender, RoutedEventArgs e) {
          this.SetLast();
-         return;
       }
 
       private void radSpecific_Checked(object sender, RoutedEventArgs e) {
          this.SetSpecific();
-         return;
       }
 
       private void chkAssessment_Checked(object sender, RoutedEventArgs e) {
          this.TurnOn();
-         return;
       }
 
       private void chkAssessment_Unchecked(object sender, RoutedEventArgs e) {
          this.TurnOff();
-         return;
       }
    }
 }

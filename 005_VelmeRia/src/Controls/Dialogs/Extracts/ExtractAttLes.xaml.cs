@@ -20,7 +20,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.InitializeComponent();
          this.TurnOn();
          this.SetLast();
-         return;
       }
 
       /// <summary>
@@ -101,7 +100,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.dpTo.IsEnabled = false;
          this.gdFrom.Background = (System.Windows.Media.Brush)this.FindResource("FrogBlueBrush");
          this.gdSpecific.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
-         return;
       }
 
       public void SetSpecific() {
@@ -111,7 +109,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.dpTo.IsEnabled = true;
          this.gdSpecific.Background = (System.Windows.Media.Brush)this.FindResource("FrogBlueBrush");
          this.gdFrom.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
-         return;
       }
 
       public void TurnOn() {
@@ -138,7 +135,6 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          } else {
             this.SetSpecific();
          }
-         return;
       }
 
       public void TurnOff() {
@@ -150,27 +146,22 @@ namespace VelmeRia.Controls.Dialogs.Extracts {
          this.gdSpecific.IsEnabled = false;
          this.gdSpecific.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
          this.gdFrom.Background = (System.Windows.Media.Brush)this.FindResource("FrogButtonDisabledForeground");
-         return;
       }
          
       private void radLast_Checked(object sender, RoutedEventArgs e) {
          this.SetLast();
-         return;
       }
    
       private void radSpecific_Checked(object sender, RoutedEventArgs e) {
          this.SetSpecific();
-         return;
       }
 
       private void chkAttLes_Checked(object sender, RoutedEventArgs e) {
          this.TurnOn();
-         return;
       }
 
       private void chkAttLes_Unchecked(object sender, RoutedEventArgs e) {
          this.TurnOff();
-         return;
       }
    }
 }
