@@ -131,7 +131,7 @@ namespace VelmeRia.Controls.Diagnostic
         /// The links are rebuilt from scratch on each refresh, so ids from an earlier run do not
         /// linger. A null list leaves the type with no links.
         /// </summary>
-        private void BuildMembershipDictionary<T>(GroupType groupType, TestComponent testMethod, List<T> getMethod) where T : Member
+        private void BuildMembershipDictionary<T>(GroupType groupType, TestComponent testMethod, List<T> memberships) where T : Member
         {
             statusWindow.Update("Please Wait...", "Loading Groups Students Links - " + groupType.ToString());
             testMethod.ExecuteTest();
@@ -140,9 +140,9 @@ namespace VelmeRia.Controls.Diagnostic
 
             groupTypeStudentLinks[groupType].Clear();
 
-            if (getMethod != null)
+            if (memberships != null)
             {
-                foreach (T membership in getMethod)
+                foreach (T membership in memberships)
                 {
                     Member link = membership;
 
@@ -170,10 +170,10 @@ namespace VelmeRia.Controls.Diagnostic
         }
 
         /// <summary>
-        /// getMethod is a live view of the dictionary that the test fills in place, so the groups
+        /// groups is a live view of the dictionary that the test fills in place, so the groups
         /// are read after ExecuteTest, and a first Refresh lists them.
         /// </summary>
-        private void BuildNodes<T>(GroupType groupType, TestComponent testMethod, IEnumerable<T> getMethod) where T : Group
+        private void BuildNodes<T>(GroupType groupType, TestComponent testMethod, IEnumerable<T> groups) where T : Group
         {
             statusWindow.Describe(groupType.ToString());
             testMethod.ExecuteTest();
@@ -182,12 +182,12 @@ namespace VelmeRia.Controls.Diagnostic
             // showing stale groups.
             groupTypeNodes[groupType].GroupNodes.Clear();
 
-            if (getMethod == null)
+            if (groups == null)
             {
                 return;
             }
 
-            foreach (T group in getMethod)
+            foreach (T group in groups)
             {
                 GroupNode gn = new GroupNode(group);
 
