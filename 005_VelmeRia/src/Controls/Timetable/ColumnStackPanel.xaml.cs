@@ -27,17 +27,17 @@ namespace VelmeRia.Controls.Timetable {
                     //find min
                     for(int min = r; min > -1; min--) {
                         rColumn = (Column)Children[min];
-                        bool hasChanged = true;
+                        bool isEarliest = true;
                         for(int j = min - 1; j > -1; j--) {
                             Column jColumn = (Column)Children[j];
                             // Equal dates do not count as smaller, so ties keep the candidate and
                             // stay stable in count.
                             if(rColumn.Date > jColumn.Date) {
-                                hasChanged = false;
+                                isEarliest = false;
                                 break;
                             }
                         }
-                        if(hasChanged) {
+                        if(isEarliest) {
                             break;
                         }
                     }
