@@ -64,21 +64,21 @@ namespace VelmeRia.Controls {
         /// Either value may be null, leaving that combo box with no selection.
         /// </summary>
         public void AddInternalValue(string selectedTypeValue, string selectedSeparatorValue) {
-            InternalValue i = null;
-            // Only Staff and Pupil are handled; any other ForUserType value leaves i null and the
-            // next line throws.
+            InternalValue internalValue = null;
+            // Only Staff and Pupil are handled; any other ForUserType value leaves internalValue null
+            // and the next line throws.
             switch(ForUserType) {
                 case UserType.Staff:
-                    i = new InternalValue(new StaffTypeUsernameGenerator());
+                    internalValue = new InternalValue(new StaffTypeUsernameGenerator());
                     break;
                 case UserType.Pupil:
-                    i = new InternalValue(new PupilTypeUsernameGenerator());
+                    internalValue = new InternalValue(new PupilTypeUsernameGenerator());
                     break;
             }
-            i.comboBox_type.SelectedValue = selectedTypeValue;
-            i.comboBox_separator.SelectedValue = selectedSeparatorValue;
+            internalValue.comboBox_type.SelectedValue = selectedTypeValue;
+            internalValue.comboBox_separator.SelectedValue = selectedSeparatorValue;
 
-            stackPanel_username.Children.Add(i);
+            stackPanel_username.Children.Add(internalValue);
         }
 
         /// <summary>
