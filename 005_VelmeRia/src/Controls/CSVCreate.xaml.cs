@@ -183,7 +183,7 @@ namespace VelmeRia.Controls
                     sn = student.LegalSurname;
                 }
 
-                // Genate the username (including checking for uniqueness)
+                // Generate the username (including checking for uniqueness)
                 string username = string.Empty;
 
                 foreach (IUsernameGeneratorElement element in pupil_usernameBuilders)
@@ -361,7 +361,7 @@ namespace VelmeRia.Controls
                     sn = staffMember.LegalSurname;
                 }
 
-                // Genate the username (including checking for uniqueness)
+                // Generate the username (including checking for uniqueness)
                 string username = string.Empty;
 
                 foreach (IUsernameGeneratorElement element in tstaff_usernameBuilders)
@@ -532,7 +532,7 @@ namespace VelmeRia.Controls
                     sn = staffMember.LegalSurname;
                 }
 
-                // Genate the username (including checking for uniqueness)
+                // Generate the username (including checking for uniqueness)
                 string username = string.Empty;
 
                 foreach (IUsernameGeneratorElement element in staff_usernameBuilders)

@@ -111,7 +111,7 @@ namespace VelmeRia.Controls.Diagnostic
 
         /// <summary>
         /// Called when ever the tests are updated
-        /// Change the background colour of the tests componenets
+        /// Change the background colour of the tests components
         /// </summary>
         private void testsAdvanced_ListChanged(object sender, ListChangedEventArgs args)
         {
@@ -250,7 +250,7 @@ namespace VelmeRia.Controls.Diagnostic
         }
 
         /// <summary>
-        /// Method to set checbox from any thread
+        /// Method to set checkbox from any thread
         /// </summary>
         private void SetChecked(CheckBox checkBox, Boolean isChecked)
         {

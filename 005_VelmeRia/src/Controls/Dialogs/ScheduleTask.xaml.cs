@@ -27,7 +27,7 @@ namespace VelmeRia.Controls.Dialogs
         {
             InitializeComponent();
 
-            //Default createction date to tomorrow.
+            //Default creation date to tomorrow.
             datePickerTask.SelectedDate = DateTime.Today.AddDays(1);
         }
 
