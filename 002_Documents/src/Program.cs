@@ -81,7 +81,7 @@ namespace Documents
 
                 //Students
                 List<FrogExtractorLibrary.Data.Users.Student> students = new List<FrogExtractorLibrary.Data.Users.Student>();
-                // A cache lookup that throws leaves this never-extracted cache (LastExtract MinValue).
+                // A cache lookup that throws or finds nothing leaves this never-extracted cache (LastExtract MinValue).
                 FrogExtractorLibrary.Settings.SchoolSettingsDocumentsCache cache = new FrogExtractorLibrary.Settings.SchoolSettingsDocumentsCache();
 
                 if (extract.School.Settings.Documents.ExtractWithNoStatus)
@@ -98,8 +98,8 @@ namespace Documents
                     try
                     {
                         // When the cache cannot be read, the message is logged and cache keeps
-                        // its never-extracted value.
-                        cache = extract.School.Settings.Documents.Cache.GetByCategoriesForAllYears(category_ids_list);
+                        // its never-extracted value. So does a lookup that finds no pair (null).
+                        cache = extract.School.Settings.Documents.Cache.GetByCategoriesForAllYears(category_ids_list) ?? cache;
                     }
                     catch(Exception ex)
                     {
@@ -114,7 +114,7 @@ namespace Documents
                     extract.Log("Calculating Cache...");
                     try
                     {
-                        cache = extract.School.Settings.Documents.Cache.GetByYearsAndCategories(extract.YearIds(), category_ids_list);
+                        cache = extract.School.Settings.Documents.Cache.GetByYearsAndCategories(extract.YearIds(), category_ids_list) ?? cache;
                     }
                     catch(Exception ex)
                     {
