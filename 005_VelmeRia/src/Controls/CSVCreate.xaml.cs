@@ -130,8 +130,19 @@ namespace VelmeRia.Controls
 
             // Students and registration groups are fetched once per run. The same groups
             // dictionary is handed to the pupil element for every row.
-            List<Student> students = Backend.Controller.Users().Students().ActiveStudents(Backend.CurrentSchool);
-            Dictionary<string, FrogExtractorLibrary.Data.Groups.Registration> regGroups = Backend.Controller.Groups().Registration().Extract(Backend.CurrentSchool);
+            List<Student> students;
+            Dictionary<string, FrogExtractorLibrary.Data.Groups.Registration> regGroups;
+            try
+            {
+                students = Backend.Controller.Users().Students().ActiveStudents(Backend.CurrentSchool);
+                regGroups = Backend.Controller.Groups().Registration().Extract(Backend.CurrentSchool);
+            }
+            catch (Exception ex)
+            {
+                // Reading failed (server down or login refused), so say so and give the controls back.
+                this.Dispatcher.Invoke(new Action(() => { MessageBox.Show("The data could not be read." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand); SetPupilUiState(true); }));
+                return;
+            }
 
             StringBuilder data = new StringBuilder();
             // The header has 18 columns, and each row below must list its values in the same
@@ -315,7 +326,17 @@ namespace VelmeRia.Controls
         {
             string delimiter = ",";
 
-            List<Staff> staff = Backend.Controller.Users().Staff().TeachingStaff(Backend.CurrentSchool);
+            List<Staff> staff;
+            try
+            {
+                staff = Backend.Controller.Users().Staff().TeachingStaff(Backend.CurrentSchool);
+            }
+            catch (Exception ex)
+            {
+                // Reading failed (server down or login refused), so say so and give the controls back.
+                this.Dispatcher.Invoke(new Action(() => { MessageBox.Show("The data could not be read." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand); SetTStaffUiState(true); }));
+                return;
+            }
 
             StringBuilder data = new StringBuilder();
             // The header has 13 columns, and the row below must match this order.
@@ -486,7 +507,17 @@ namespace VelmeRia.Controls
 
             // The teaching and non-teaching lists go to separate files with separate username
             // lists, so the same username can appear in both files.
-            List<Staff> staff = Backend.Controller.Users().Staff().NonTeachingStaff(Backend.CurrentSchool);
+            List<Staff> staff;
+            try
+            {
+                staff = Backend.Controller.Users().Staff().NonTeachingStaff(Backend.CurrentSchool);
+            }
+            catch (Exception ex)
+            {
+                // Reading failed (server down or login refused), so say so and give the controls back.
+                this.Dispatcher.Invoke(new Action(() => { MessageBox.Show("The data could not be read." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand); SetStaffUiState(true); }));
+                return;
+            }
 
             StringBuilder data = new StringBuilder();
             // Column order must match the row below.

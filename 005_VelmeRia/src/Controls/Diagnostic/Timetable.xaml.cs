@@ -80,8 +80,11 @@ namespace VelmeRia.Controls.Diagnostic
         {
             if (this.Dispatcher.CheckAccess())
             {
+                // Items cannot be cleared while the loaders' ItemsSource is set, so that goes first.
+                this.comboBox_student.ItemsSource = null;
                 this.comboBox_student.Items.Clear();
                 this.comboBox_student.Items.Refresh();
+                this.comboBox_teacher.ItemsSource = null;
                 this.comboBox_teacher.Items.Clear();
                 this.comboBox_teacher.Items.Refresh();
             }
