@@ -140,7 +140,8 @@ namespace VelmeRia.Controls
             catch (Exception ex)
             {
                 // Reading failed (server down or login refused), so say so and give the controls back.
-                this.Dispatcher.Invoke(new Action(() => { MessageBox.Show("The data could not be read." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand); SetPupilUiState(true); }));
+                ShowExportFailed("The data could not be read.", ex);
+                this.Dispatcher.Invoke(new Action(() => SetPupilUiState(true)));
                 return;
             }
 
@@ -243,7 +244,7 @@ namespace VelmeRia.Controls
             catch (Exception ex)
             {
                 // Write failed (file held open, read-only, bad path or disk removed), so say so.
-                this.Dispatcher.Invoke(new Action(() => MessageBox.Show("The export could not be written." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand)));
+                ShowExportFailed("The export could not be written.", ex);
             }
 
             // Update the user interface on the main thread
@@ -253,6 +254,14 @@ namespace VelmeRia.Controls
                 // the UI thread.
                 SetPupilUiState(true);
             }));
+        }
+
+        /// <summary>
+        /// Called from the worker threads, so the message box is shown on the UI thread.
+        /// </summary>
+        private void ShowExportFailed(string message, Exception ex)
+        {
+            this.Dispatcher.Invoke(new Action(() => MessageBox.Show(message + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand)));
         }
 
         /// <summary>
@@ -334,7 +343,8 @@ namespace VelmeRia.Controls
             catch (Exception ex)
             {
                 // Reading failed (server down or login refused), so say so and give the controls back.
-                this.Dispatcher.Invoke(new Action(() => { MessageBox.Show("The data could not be read." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand); SetTStaffUiState(true); }));
+                ShowExportFailed("The data could not be read.", ex);
+                this.Dispatcher.Invoke(new Action(() => SetTStaffUiState(true)));
                 return;
             }
 
@@ -424,7 +434,7 @@ namespace VelmeRia.Controls
             catch (Exception ex)
             {
                 // Write failed (file held open, read-only, bad path or disk removed), so say so.
-                this.Dispatcher.Invoke(new Action(() => MessageBox.Show("The export could not be written." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand)));
+                ShowExportFailed("The export could not be written.", ex);
             }
 
             // Update the user interface on the main thread
@@ -515,7 +525,8 @@ namespace VelmeRia.Controls
             catch (Exception ex)
             {
                 // Reading failed (server down or login refused), so say so and give the controls back.
-                this.Dispatcher.Invoke(new Action(() => { MessageBox.Show("The data could not be read." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand); SetStaffUiState(true); }));
+                ShowExportFailed("The data could not be read.", ex);
+                this.Dispatcher.Invoke(new Action(() => SetStaffUiState(true)));
                 return;
             }
 
@@ -605,7 +616,7 @@ namespace VelmeRia.Controls
             catch (Exception ex)
             {
                 // Write failed (file held open, read-only, bad path or disk removed), so say so.
-                this.Dispatcher.Invoke(new Action(() => MessageBox.Show("The export could not be written." + Environment.NewLine + "Error: " + ex.Message, "Export Failed", MessageBoxButton.OK, MessageBoxImage.Hand)));
+                ShowExportFailed("The export could not be written.", ex);
             }
 
             // Update the user interface on the main thread
