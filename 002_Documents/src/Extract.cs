@@ -494,8 +494,8 @@ namespace Documents
             try 
             { 
                 //Load Installation Path Folder
-                DirectoryInfo d = new DirectoryInfo(Controller.Instance.InstallationPath() + "Documents\\");
-                foreach(FileInfo file in d.GetFiles())
+                DirectoryInfo documents_folder = new DirectoryInfo(Controller.Instance.InstallationPath() + "Documents\\");
+                foreach(FileInfo file in documents_folder.GetFiles())
                 {
                     try
                     {
