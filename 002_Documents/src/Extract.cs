@@ -346,32 +346,32 @@ namespace Documents
             string category_uuid = string.Empty;
             LanroMex.Fdp.Request.Requests.LinkedDocuments.Categories.GetByName category_by_name_request = new LanroMex.Fdp.Request.Requests.LinkedDocuments.Categories.GetByName();
             category_by_name_request.Data.Name = System.Web.HttpUtility.HtmlDecode(category.Name);
-            LanroMex.Fdp.Response.Responses.LinkedDocumentCategory category_by_name_response = school.ApiServer.MakeRequest(category_by_name_request);
-            if (category_by_name_response.Status.Code == 0)
+            LanroMex.Fdp.Response.Responses.LinkedDocumentCategory category_response = school.ApiServer.MakeRequest(category_by_name_request);
+            if (category_response.Status.Code == 0)
             {
-                category_uuid = category_by_name_response.Data.Uuid;
+                category_uuid = category_response.Data.Uuid;
                 Log(category_uuid);
             }
             else
             {
-                Log(category_by_name_response.Status.Message);
+                Log(category_response.Status.Message);
                 LanroMex.Fdp.Request.Requests.LinkedDocuments.Categories.Import import_request = new LanroMex.Fdp.Request.Requests.LinkedDocuments.Categories.Import();
                 import_request.Data.Name = System.Web.HttpUtility.HtmlDecode(category.Name);
-                category_by_name_response = school.ApiServer.MakeRequest(import_request);
-                if (category_by_name_response.Status.Code == 0)
+                category_response = school.ApiServer.MakeRequest(import_request);
+                if (category_response.Status.Code == 0)
                 {
-                    category_uuid = category_by_name_response.Data.Uuid;
-                    Log(category_by_name_response.Data.Uuid);
+                    category_uuid = category_response.Data.Uuid;
+                    Log(category_response.Data.Uuid);
                 }
                 else
                 {
-                    Log(category_by_name_response.Status.Message);
+                    Log(category_response.Status.Message);
                 }
             }
             // category_uuid starts as string.Empty, so a failed lookup and create leave it empty.
             if (string.IsNullOrEmpty(category_uuid))
             {
-                throw new Exception("Failed to get category uuid: " + category_by_name_response.Status.Message);
+                throw new Exception("Failed to get category uuid: " + category_response.Status.Message);
             }
             return category_uuid;
         }
