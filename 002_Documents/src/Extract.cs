@@ -152,14 +152,14 @@ namespace Documents
             Log("Extracting Years:");
             foreach(Year year in Controller.Instance.Groups().Year().Extract(school).Values.ToList())
             {
-                if (year_ids.Contains(year.Id.ToString()))
+                if (year_ids.Contains(year.Id))
                 {
-                    Log("Extracting Year: " + year.Name + " (" + year.Id.ToString() + ")");
+                    Log("Extracting Year: " + year.Name + " (" + year.Id + ")");
                     years.Add(year);
                 }
                 else
                 {
-                    Log(year.Name + "(" + year.Id.ToString() + ") not required");
+                    Log(year.Name + "(" + year.Id + ") not required");
                 }
             }
             return years;

@@ -69,8 +69,8 @@ namespace Documents
                 extract.Log("Extracting Categories:");
                 foreach (FrogExtractorLibrary.Data.Documents.Category category in categories)
                 {
-                    extract.Log("Category: " + category.Name + " (" + category.Id.ToString() + ")");
-                    category_ids_list.Add(category.Id.ToString());
+                    extract.Log("Category: " + category.Name + " (" + category.Id + ")");
+                    category_ids_list.Add(category.Id);
                     // Dictionary.Add throws on a duplicate category id, so repeating an id in
                     // -categories ends the run.
                     category_keys.Add(category.Id, extract.ImportCategory(category));
