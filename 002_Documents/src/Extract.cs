@@ -402,7 +402,7 @@ namespace Documents
                     update.Data.DateUpdatedExternal = document.LastModified.ToUniversalTime();
                     update.Data.UserUuid = student_uuid;
                     update.Data.CategoryUuid = category_uuid;
-                    update.Data.File.Mime = "application/pdf";
+                    update.Data.File.Mime = PdfConverter.PdfContentType;
                     update.Data.File.Path = file_pdf.FullName;
                     
                     LanroMex.Fdp.Response.Responses.LinkedDocument update_response = school.ApiServer.MakeRequest(update);
@@ -428,7 +428,7 @@ namespace Documents
                     import.Data.DateUpdatedExternal = document.LastModified;
                     import.Data.UserUuid = student_uuid;
                     import.Data.CategoryUuid = category_uuid;
-                    import.Data.File.Mime = "application/pdf";
+                    import.Data.File.Mime = PdfConverter.PdfContentType;
                     import.Data.File.Path = file_pdf.FullName;
                     LanroMex.Fdp.Response.Responses.LinkedDocument import_response = school.ApiServer.MakeRequest(import);
                     if (import_response.Status.Code == 0)
