@@ -112,7 +112,7 @@ namespace FrogExtractorLibrary.Extractors
         /// Gradeset writers cover the sets, their history and their grades.
         /// </summary>
         void WriteGradesets(List<Gradeset> gradesets, Extract extract, XmlTextWriter xwriter);
-        void WriteGradesetHistory(List<History> historys, Extract extract, XmlTextWriter xwriter);
+        void WriteGradesetHistory(List<History> histories, Extract extract, XmlTextWriter xwriter);
         void WriteGradesetGrades(List<Grade> grades, Extract extract, XmlTextWriter xwriter);
 
         /// <summary>

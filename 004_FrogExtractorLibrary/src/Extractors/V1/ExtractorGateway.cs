@@ -516,9 +516,9 @@ namespace FrogExtractorLibrary.Extractors.V1
         /// Missing From or To is filled in on the history object itself, one year before or after
         /// today, so the caller's list is changed by this call.
         /// </summary>
-        public void WriteGradesetHistory(List<Data.Gradesets.History> historys, Extract extract, XmlTextWriter xwriter)
+        public void WriteGradesetHistory(List<Data.Gradesets.History> histories, Extract extract, XmlTextWriter xwriter)
         {
-            foreach (Data.Gradesets.History history in historys)
+            foreach (Data.Gradesets.History history in histories)
             {
                 xwriter.WriteStartElement("DtGradesetHistory");
 

@@ -947,8 +947,8 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             }
         }
         
-        public void WriteGradesetHistory(List<FrogExtractorLibrary.Data.Gradesets.History> historys, Extract extract, XmlTextWriter xwriter) {
-            foreach (FrogExtractorLibrary.Data.Gradesets.History history in historys) {
+        public void WriteGradesetHistory(List<FrogExtractorLibrary.Data.Gradesets.History> histories, Extract extract, XmlTextWriter xwriter) {
+            foreach (FrogExtractorLibrary.Data.Gradesets.History history in histories) {
                 xwriter.WriteStartElement("DtGradesetHistory");
                 // Missing From and To dates are replaced on the history object itself, so the
                 // caller's list is changed too. The defaults are today minus one year and today

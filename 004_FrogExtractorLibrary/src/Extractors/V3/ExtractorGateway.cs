@@ -932,7 +932,7 @@ namespace FrogExtractorLibrary.Extractors.V3
             // Nothing
         }
 
-        public void WriteGradesetHistory(List<Data.Gradesets.History> historys, Extract extract, XmlTextWriter xwriter)
+        public void WriteGradesetHistory(List<Data.Gradesets.History> histories, Extract extract, XmlTextWriter xwriter)
         {
             // Nothing
         }
