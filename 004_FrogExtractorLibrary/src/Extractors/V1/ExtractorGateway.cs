@@ -300,7 +300,7 @@ namespace FrogExtractorLibrary.Extractors.V1
         public void WriteParents(Dictionary<string, Data.Users.Parent> parents, List<Data.Users.Relationships.Parents> relationships, Extract extract, XmlTextWriter xwriter)
         {
             Data.Users.Parent parent;
-            string rp = string.Empty;
+            string responsibility = string.Empty;
             string court = string.Empty;
 
             foreach (Data.Users.Relationships.Parents relationship in relationships)
@@ -313,11 +313,11 @@ namespace FrogExtractorLibrary.Extractors.V1
                 // the header.
                 if (relationship.ParentalResponsibililty == true)
                 {
-                    rp = "T";
+                    responsibility = "T";
                 }
                 else
                 {
-                    rp = "F";
+                    responsibility = "F";
                 }
 
                 if (relationship.HasCourtOrder)
@@ -334,7 +334,7 @@ namespace FrogExtractorLibrary.Extractors.V1
                 xwriter.WriteElementString("ContactID", extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + parent.Id);
                 xwriter.WriteElementString("StudentID", extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + relationship.ChildId);
                 xwriter.WriteElementString("Relationship", relationship.RelationshipType.ToString());
-                xwriter.WriteElementString("Responsibility", rp);
+                xwriter.WriteElementString("Responsibility", responsibility);
                 xwriter.WriteElementString("CourtOrder", court);
                 xwriter.WriteElementString("Title", parent.Title);
                 xwriter.WriteElementString("Forename", parent.LegalForename);
