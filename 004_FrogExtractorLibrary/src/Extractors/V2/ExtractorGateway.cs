@@ -159,16 +159,16 @@ namespace FrogExtractorLibrary.Extractors.V2 {
 
         public void WriteAcademicYears(List<FrogExtractorLibrary.Data.Admin.AcademicYear> academic_years, Extract extract, XmlTextWriter xwriter)
         {
-            foreach (FrogExtractorLibrary.Data.Admin.AcademicYear r in academic_years)
+            foreach (FrogExtractorLibrary.Data.Admin.AcademicYear year in academic_years)
             {
                 xwriter.WriteStartElement("DtAcademicYear");
-                xwriter.WriteElementString("Id", extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + r.Id);
-                xwriter.WriteElementString("Name", r.Name);
-                xwriter.WriteElementString("StartDate", r.StartDate.ToString("dd/MM/yyyy HH:mm:ss"));
+                xwriter.WriteElementString("Id", extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + year.Id);
+                xwriter.WriteElementString("Name", year.Name);
+                xwriter.WriteElementString("StartDate", year.StartDate.ToString("dd/MM/yyyy HH:mm:ss"));
                 // A DateTime.MinValue end date means the year has no end and is written as empty.
-                if (r.EndDate != DateTime.MinValue)
+                if (year.EndDate != DateTime.MinValue)
                 {
-                    xwriter.WriteElementString("EndDate", r.EndDate.ToString("dd/MM/yyyy HH:mm:ss"));
+                    xwriter.WriteElementString("EndDate", year.EndDate.ToString("dd/MM/yyyy HH:mm:ss"));
                 }
                 else
                 {
