@@ -223,7 +223,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             // nothing at all.
             if (students.Count > 0)
             {
-                foreach (FrogExtractorLibrary.Data.Users.Student student in students.Values.ToList<FrogExtractorLibrary.Data.Users.Student>())
+                foreach (FrogExtractorLibrary.Data.Users.Student student in students.Values.ToList())
                 {
                     string gender = string.Empty;
                     // Any gender other than Male or Female is written as an empty element.
@@ -367,7 +367,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             {
                 xwriter.WriteStartElement("Teachers");
 
-                foreach (FrogExtractorLibrary.Data.Users.Staff staff in staffs.Values.ToList<FrogExtractorLibrary.Data.Users.Staff>())
+                foreach (FrogExtractorLibrary.Data.Users.Staff staff in staffs.Values.ToList())
                 {
                     // This uses the same "t" marker as teaching group IDs and lesson Teacher_ID
                     // values. A staff member and a teaching group with the same MIS id therefore
@@ -431,7 +431,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             {
                 xwriter.WriteStartElement("NonTeachers");
 
-                foreach (FrogExtractorLibrary.Data.Users.Staff staff in staffs.Values.ToList<FrogExtractorLibrary.Data.Users.Staff>())
+                foreach (FrogExtractorLibrary.Data.Users.Staff staff in staffs.Values.ToList())
                 {
                     // Lessons that name a non-teacher reference this "n" form, so the two must
                     // stay in step.
@@ -492,7 +492,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             {
                 xwriter.WriteStartElement("SupplyTeachers");
 
-                foreach (FrogExtractorLibrary.Data.Users.Staff supply in staffs.Values.ToList<FrogExtractorLibrary.Data.Users.Staff>())
+                foreach (FrogExtractorLibrary.Data.Users.Staff supply in staffs.Values.ToList())
                 {
                     // Supply teachers use "y", which year groups also use, and lessons never
                     // reference this form. Supply entries get no Status attribute, no Username and
@@ -604,7 +604,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
                 // OrderBy sorts on ParentId, which the Where clause has already fixed to a single
                 // value, so relationships stay in list order. The relationship ID carries only the
                 // prefix, with no kind marker, while its StudentId uses the student "s" form.
-                foreach (FrogExtractorLibrary.Data.Users.Relationships.Parents relationship in relationships.Where<FrogExtractorLibrary.Data.Users.Relationships.Parents>(r => r.ParentId == parent.Id).OrderBy(r => r.ParentId))
+                foreach (FrogExtractorLibrary.Data.Users.Relationships.Parents relationship in relationships.Where(r => r.ParentId == parent.Id).OrderBy(r => r.ParentId))
                 {
                     relationship_id = extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + relationship.Id;
                     xwriter.WriteStartElement("Relationship");
@@ -649,7 +649,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
 
             // Teaching groups are always wrapped, even when there are none, unlike house, year and
             // other groups, whose wrapper is skipped when empty.
-            foreach (FrogExtractorLibrary.Data.Groups.Teaching tg in extract.GroupTeaching.Values.ToList<FrogExtractorLibrary.Data.Groups.Teaching>())
+            foreach (FrogExtractorLibrary.Data.Groups.Teaching tg in extract.GroupTeaching.Values.ToList())
             {
                 subject_id = string.Empty;
                 // A missing subject leaves SubjectId empty instead of writing the prefix alone.
@@ -722,7 +722,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
 
             xwriter.WriteStartElement("RegGroups");
 
-            foreach (FrogExtractorLibrary.Data.Groups.Registration reg_group in extract.GroupRegistration.Values.ToList<FrogExtractorLibrary.Data.Groups.Registration>())
+            foreach (FrogExtractorLibrary.Data.Groups.Registration reg_group in extract.GroupRegistration.Values.ToList())
             {
                 id = "r" + extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + reg_group.Id;
                 xwriter.WriteStartElement("RegGroup");
@@ -779,7 +779,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             {
                 xwriter.WriteStartElement("HouseGroups");
 
-                foreach (FrogExtractorLibrary.Data.Groups.House h in extract.GroupHouse.Values.ToList<FrogExtractorLibrary.Data.Groups.House>())
+                foreach (FrogExtractorLibrary.Data.Groups.House h in extract.GroupHouse.Values.ToList())
                 {
                     id = "h" + extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + h.Id;
                     xwriter.WriteStartElement("HouseGroup");
@@ -822,7 +822,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             {
                 xwriter.WriteStartElement("YearGroups");
 
-                foreach (FrogExtractorLibrary.Data.Groups.Year y in extract.GroupYear.Values.ToList<FrogExtractorLibrary.Data.Groups.Year>())
+                foreach (FrogExtractorLibrary.Data.Groups.Year y in extract.GroupYear.Values.ToList())
                 {
                     id = "y" + extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + y.Id;
                     xwriter.WriteStartElement("YearGroup");
@@ -865,7 +865,7 @@ namespace FrogExtractorLibrary.Extractors.V2 {
             {
                 xwriter.WriteStartElement("OtherGroups");
 
-                foreach (FrogExtractorLibrary.Data.Groups.Other o in extract.GroupOther.Values.ToList<FrogExtractorLibrary.Data.Groups.Other>())
+                foreach (FrogExtractorLibrary.Data.Groups.Other o in extract.GroupOther.Values.ToList())
                 {
                     id = "o" + extract.School.FrogIDPrefix(controller.IncludeFrogPrefix) + o.Id;
                     xwriter.WriteStartElement("OtherGroup");
