@@ -151,11 +151,11 @@ namespace FrogExtractorLibrary.Extractors
         /// </summary>
         Dictionary<string,T> MergeDictionaries<T>(Dictionary<string, T> target, Dictionary<string, T> source)
         {
-            foreach(string guid in source.Keys)
+            foreach(string key in source.Keys)
             {
                 // The indexer is used instead of Add so a duplicate key replaces the entry rather
                 // than throwing.
-                target[guid] = source[guid];
+                target[key] = source[key];
             }
 
             return target;
