@@ -219,11 +219,11 @@ namespace FrogExtractorLibrary.Logs
                 }
                 
             }
-            catch (System.Exception me)
+            catch (System.Exception exception)
             {
-                this.LogError(school, "Email error: " + me.Message);
-                if (me.InnerException != null)
-                    this.LogError(school, "Email inner exception: " + me.InnerException.Message);
+                this.LogError(school, "Email error: " + exception.Message);
+                if (exception.InnerException != null)
+                    this.LogError(school, "Email inner exception: " + exception.InnerException.Message);
             }
         }
 
