@@ -138,8 +138,7 @@ namespace FrogExtractorLibrary.Logs
         /// </summary>
         public void Log(School school, Exception exception)
         {
-            string message = exception.Message;
-            this.Log(school, LogType.Error, message);
+            this.Log(school, LogType.Error, exception.Message);
         }
 
         /// <summary>
