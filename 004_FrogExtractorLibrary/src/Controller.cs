@@ -274,18 +274,18 @@ namespace FrogExtractorLibrary
             {
                 // The intermediate steps are looked up with the default binding, so only public
                 // methods are found here.
-                MethodInfo result = target.GetType().GetMethod(
+                MethodInfo method = target.GetType().GetMethod(
                     list[i].Trim(new char[] { '(', ')' })
                 );
 
-                if (result == null)
+                if (method == null)
                 {
                     throw new Exception(
                         "Couldn't find '" + list[i] + "' while navigating '" + names + "'."
                     );
                 }
 
-                target = result.Invoke(target, new object[] { });
+                target = method.Invoke(target, new object[] { });
             }
 
             List<Type> givenTypes = new List<Type>();
@@ -792,14 +792,14 @@ namespace FrogExtractorLibrary
             // Used only in the error message.
             string regEditPath = "HKEY_LOCAL_MACHINE/SOFTWARE/Frog/Extractors/" + this.Name();
 
-            var results = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Frog\\Extractors\\" + this.Name());
+            var key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Frog\\Extractors\\" + this.Name());
 
-            if (results == null)
+            if (key == null)
             {
                 throw new Exception("Could not find registry key '" + regEditPath + "'.");
             }
 
-            return results;
+            return key;
         }
 
     }
