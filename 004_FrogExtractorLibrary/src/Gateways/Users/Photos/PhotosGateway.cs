@@ -52,11 +52,11 @@ namespace FrogExtractorLibrary.Gateways.Users.Photos
                             bitmap.Save(file_path, format);
                         }
 
-                        Photo temp_photo = new Photo();
-                        temp_photo.Id = ident;
-                        temp_photo.LocalFilename = file_path;
+                        Photo photo = new Photo();
+                        photo.Id = ident;
+                        photo.LocalFilename = file_path;
 
-                        output.Add(temp_photo);
+                        output.Add(photo);
                     }
                 }
             }
