@@ -131,7 +131,7 @@ namespace FrogExtractorLibrary.Gateways.Users
         }
 
         /// <summary>
-        /// The freshly extracted records are passed as the secondary set, so they replace any
+        /// The freshly extracted records are passed as extracted_staff, so they replace any
         /// existing entry in merge_staff with the same id.
         /// </summary>
         internal Dictionary<string, Staff> ExtractTeachingMerge(School school, Dictionary<string, Staff> merge_staff)
