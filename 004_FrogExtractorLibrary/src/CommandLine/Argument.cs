@@ -15,7 +15,7 @@ namespace FrogExtractorLibrary.CommandLine
         #region Constructors (2) 
 
         /// <summary>
-        /// Construtor
+        /// Constructor
         /// </summary>
         /// <param name="name">Name</param>
         public Argument(string name)
@@ -26,7 +26,7 @@ namespace FrogExtractorLibrary.CommandLine
         }
 
         /// <summary>
-        /// Construtor
+        /// Constructor
         /// </summary>
         /// <param name="name">Name</param>
         /// <param name="parameter">Parameter</param>

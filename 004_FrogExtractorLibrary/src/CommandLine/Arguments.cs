@@ -55,7 +55,7 @@ namespace FrogExtractorLibrary.CommandLine
         }
 
         /// <summary>
-        /// COunt of items
+        /// Count of items
         /// </summary>
         public int Count
         {

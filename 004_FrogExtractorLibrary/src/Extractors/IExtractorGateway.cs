@@ -35,7 +35,7 @@ namespace FrogExtractorLibrary.Extractors
         void BasicInfo(XmlTextWriter xwriter, Controller controller, Extract extract, SchoolSchedule schedule, ExtractType extract_type);
         
         /// <summary>
-        /// Opn an Admin XML element
+        /// Open an Admin XML element
         /// </summary>
         /// <param name="extract"></param>
         /// <param name="xwriter"></param>
