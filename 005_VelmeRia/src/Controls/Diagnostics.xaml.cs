@@ -38,10 +38,10 @@ namespace VelmeRia.Controls
         {
             foreach (TabItem item in tabControl_diagnostics.Items)
             {
-                DiagnosticsTab t = (DiagnosticsTab)item.Content;
-                if (sender != t)
+                DiagnosticsTab tab = (DiagnosticsTab)item.Content;
+                if (sender != tab)
                 {
-                    t.SetUiState(e.IsEnabled, true);
+                    tab.SetUiState(e.IsEnabled, true);
                 }
 
             }
