@@ -307,7 +307,7 @@ namespace VelmeRia.Controls
             if (e.AddedItems.Count > 0)
             {
                 this.buttonDelete.IsEnabled = true;
-                Task t = ((TaskItem)e.AddedItems[0]).Task;
+                Task task = ((TaskItem)e.AddedItems[0]).Task;
 
                 // On any failure, the schedule list is reloaded and the task name and scheduler
                 // control are left unchanged.
@@ -317,7 +317,7 @@ namespace VelmeRia.Controls
                     SchoolSchedule schedule = ParseFromCommandLine();
                     extract_att_reg.BuildFromSchedule(schedule);
                     extract_att_les.BuildFromSchedule(schedule);
-                    var enable = t.ScheduledTaskState == "Enabled";
+                    var enable = task.ScheduledTaskState == "Enabled";
                 }
                 catch (Exception)
                 {
@@ -325,9 +325,9 @@ namespace VelmeRia.Controls
                     return;
                 }
 
-                DecodeCommandLine(t);
-                this.taskName.Content = t.Name;
-                scheduleTask_Control.SetTask(t);
+                DecodeCommandLine(task);
+                this.taskName.Content = task.Name;
+                scheduleTask_Control.SetTask(task);
             }
             else
             {
