@@ -189,30 +189,30 @@ namespace VelmeRia.Controls.Diagnostic
 
             foreach (T group in groups)
             {
-                GroupNode gn = new GroupNode(group);
+                GroupNode groupNode = new GroupNode(group);
 
                 // With no active students, groups are still listed but without children.
                 if ((Backend.TestsBasic.StudentsActive != null) && (Backend.TestsBasic.StudentsActive.Count > 0))
                 {
-                    statusWindow.Describe(groupType + " : " + gn.Group.Name);
+                    statusWindow.Describe(groupType + " : " + groupNode.Group.Name);
 
-                    if (groupTypeStudentLinks[groupType].ContainsKey(gn.Group.Id))
+                    if (groupTypeStudentLinks[groupType].ContainsKey(groupNode.Group.Id))
                     {
-                        foreach (string studentId in groupTypeStudentLinks[groupType][gn.Group.Id])
+                        foreach (string studentId in groupTypeStudentLinks[groupType][groupNode.Group.Id])
                         {
-                            statusWindow.Describe(groupType + " : " + gn.Group.Name + " : " + studentId);
+                            statusWindow.Describe(groupType + " : " + groupNode.Group.Name + " : " + studentId);
 
                             // Members who are not active students are skipped, so a group can show
                             // fewer students than its membership count.
                             if (Backend.TestsBasic.StudentsActive.ContainsKey(studentId))
                             {
-                                gn.StudentNodes.Add(new StudentNode(Backend.TestsBasic.StudentsActive[studentId]));
+                                groupNode.StudentNodes.Add(new StudentNode(Backend.TestsBasic.StudentsActive[studentId]));
                             }
                         }
                     }
                 }
 
-                groupTypeNodes[groupType].GroupNodes.Add(gn);
+                groupTypeNodes[groupType].GroupNodes.Add(groupNode);
             }
         }
 

@@ -123,14 +123,14 @@ namespace VelmeRia.Controls.Diagnostic
                 return;
             }
 
-            foreach (FrogExtractorLibrary.Data.Users.Relationships.Parents sp in Backend.TestsBasic.ParentRelationships)
+            foreach (FrogExtractorLibrary.Data.Users.Relationships.Parents relationship in Backend.TestsBasic.ParentRelationships)
             {
-                if (!parentsStudentsLinks.ContainsKey(sp.ParentId))
+                if (!parentsStudentsLinks.ContainsKey(relationship.ParentId))
                 {
-                    parentsStudentsLinks.Add(sp.ParentId, new List<string>());
+                    parentsStudentsLinks.Add(relationship.ParentId, new List<string>());
                 }
 
-                parentsStudentsLinks[sp.ParentId].Add(sp.ChildId);
+                parentsStudentsLinks[relationship.ParentId].Add(relationship.ChildId);
             }
         }
 
@@ -163,26 +163,26 @@ namespace VelmeRia.Controls.Diagnostic
 
             foreach (Parent parent in Backend.TestsBasic.Parents.Values)
             {
-                ParentNode pn = new ParentNode(parent);
+                ParentNode parentNode = new ParentNode(parent);
 
-                statusWindow.Describe(pn.Parent.Id);
+                statusWindow.Describe(parentNode.Parent.Id);
 
-                if (parentsStudentsLinks.ContainsKey(pn.Parent.Id))
+                if (parentsStudentsLinks.ContainsKey(parentNode.Parent.Id))
                 {
-                    foreach (string studentId in parentsStudentsLinks[pn.Parent.Id])
+                    foreach (string studentId in parentsStudentsLinks[parentNode.Parent.Id])
                     {
-                        statusWindow.Describe(pn.Parent.Id + " : " + studentId);
+                        statusWindow.Describe(parentNode.Parent.Id + " : " + studentId);
 
                         // Children who are not active students are skipped, so a parent can show
                         // no children even with links.
                         if (Backend.TestsBasic.StudentsActive.ContainsKey(studentId))
                         {
-                            pn.StudentNodes.Add(new StudentNode(Backend.TestsBasic.StudentsActive[studentId]));
+                            parentNode.StudentNodes.Add(new StudentNode(Backend.TestsBasic.StudentsActive[studentId]));
                         }
                     }
                 }
 
-                parentNodes.Add(pn);
+                parentNodes.Add(parentNode);
             }
         }
 
