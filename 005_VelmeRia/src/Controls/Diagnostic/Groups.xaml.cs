@@ -131,10 +131,10 @@ namespace VelmeRia.Controls.Diagnostic
         /// The links are rebuilt from scratch on each refresh, so ids from an earlier run do not
         /// linger. A null list leaves the type with no links.
         /// </summary>
-        private void BuildMembershipDictionary<T>(GroupType groupType, TestComponent testMethod, List<T> memberships) where T : Member
+        private void BuildMembershipDictionary<T>(GroupType groupType, TestComponent test, List<T> memberships) where T : Member
         {
             statusWindow.Update("Please Wait...", "Loading Groups Students Links - " + groupType.ToString());
-            testMethod.ExecuteTest();
+            test.ExecuteTest();
 
             statusWindow.Update("Please Wait...", "Creating Groups Students Dictionary - " + groupType.ToString());
 
@@ -173,10 +173,10 @@ namespace VelmeRia.Controls.Diagnostic
         /// groups is a live view of the dictionary that the test fills in place, so the groups
         /// are read after ExecuteTest, and a first Refresh lists them.
         /// </summary>
-        private void BuildNodes<T>(GroupType groupType, TestComponent testMethod, IEnumerable<T> groups) where T : Group
+        private void BuildNodes<T>(GroupType groupType, TestComponent test, IEnumerable<T> groups) where T : Group
         {
             statusWindow.Describe(groupType.ToString());
-            testMethod.ExecuteTest();
+            test.ExecuteTest();
 
             // Cleared before the null check, so a failed load leaves the type empty rather than
             // showing stale groups.
