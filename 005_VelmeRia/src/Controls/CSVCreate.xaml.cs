@@ -175,24 +175,24 @@ namespace VelmeRia.Controls
             foreach (Student student in students)
             {
                 // Get the name we are going to use
-                string fn;
+                string forename;
                 if (pupil_useChosenForename)
                 {
-                    fn = student.ChosenForename;
+                    forename = student.ChosenForename;
                 }
                 else
                 {
-                    fn = student.LegalForename;
+                    forename = student.LegalForename;
                 }
 
-                string sn;
+                string surname;
                 if (pupil_useChosenSurname)
                 {
-                    sn = student.ChosenSurname;
+                    surname = student.ChosenSurname;
                 }
                 else
                 {
-                    sn = student.LegalSurname;
+                    surname = student.LegalSurname;
                 }
 
                 // Generate the username (including checking for uniqueness)
@@ -215,9 +215,9 @@ namespace VelmeRia.Controls
 
                 // Write to the file, line by line
                 data.AppendLine(String.Join(delimiter, new string[] {   username,
-                                                                        fn,
+                                                                        forename,
                                                                         student.MiddleName,
-                                                                        sn,
+                                                                        surname,
                                                                         "Student",
                                                                         student.Gender.ToString().Substring(0, 1),
                                                                         student.DateOfBirth.ToString("dd/MM/yyy"),
@@ -372,24 +372,24 @@ namespace VelmeRia.Controls
             foreach (Staff staffMember in staff)
             {
                 // Get the name we are going to use
-                string fn;
+                string forename;
                 if(tstaff_useChosenForename)
                 {
-                    fn = staffMember.ChosenForename;
+                    forename = staffMember.ChosenForename;
                 }
                 else
                 {
-                    fn = staffMember.LegalForename;
+                    forename = staffMember.LegalForename;
                 }
 
-                string sn;
+                string surname;
                 if (tstaff_useChosenSurname)
                 {
-                    sn = staffMember.ChosenSurname;
+                    surname = staffMember.ChosenSurname;
                 }
                 else
                 {
-                    sn = staffMember.LegalSurname;
+                    surname = staffMember.LegalSurname;
                 }
 
                 // Generate the username (including checking for uniqueness)
@@ -410,9 +410,9 @@ namespace VelmeRia.Controls
 
                 // Write to the file, line by line
                 data.AppendLine(String.Join(delimiter, new string[] {   username,
-                                                                        fn,
+                                                                        forename,
                                                                         staffMember.MiddleName,
-                                                                        sn,
+                                                                        surname,
                                                                         "Staff",
                                                                         staffMember.Gender.ToString().Substring(0, 1),
                                                                         staffMember.DateOfBirth.ToString("dd/MM/yyyy"),
@@ -554,24 +554,24 @@ namespace VelmeRia.Controls
             foreach (Staff staffMember in staff)
             {
                 // Get the name we are going to use
-                string fn;
+                string forename;
                 if (staff_useChosenForename)
                 {
-                    fn = staffMember.ChosenForename;
+                    forename = staffMember.ChosenForename;
                 }
                 else
                 {
-                    fn = staffMember.LegalForename;
+                    forename = staffMember.LegalForename;
                 }
 
-                string sn;
+                string surname;
                 if (staff_useChosenSurname)
                 {
-                    sn = staffMember.ChosenSurname;
+                    surname = staffMember.ChosenSurname;
                 }
                 else
                 {
-                    sn = staffMember.LegalSurname;
+                    surname = staffMember.LegalSurname;
                 }
 
                 // Generate the username (including checking for uniqueness)
@@ -592,9 +592,9 @@ namespace VelmeRia.Controls
 
                 // Write to the file, line by line
                 data.AppendLine(String.Join(delimiter, new string[] {   username,
-                                                                        fn,
+                                                                        forename,
                                                                         staffMember.MiddleName,
-                                                                        sn,
+                                                                        surname,
                                                                         "Staff",
                                                                         staffMember.Gender.ToString().Substring(0, 1),
                                                                         staffMember.DateOfBirth.ToString("dd/MM/yyyy"),
