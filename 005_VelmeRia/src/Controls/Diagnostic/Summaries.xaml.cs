@@ -106,9 +106,9 @@ namespace VelmeRia.Controls.Diagnostic
             // A category collection can be null, and then it is skipped. Categories are appended
             // in this order: active, dual-registered, guest, leavers, pre.
             statusWindow.Update("Please Wait...", "Matching Students to Summaries"); if (Backend.TestsBasic.StudentsActive != null) AddUsersToDictionaryWithSummary(Backend.TestsBasic.StudentsActive.Values.Cast<User>().ToList(), studentNodes, studentSummaries);
-            if (Backend.TestsBasic.StudentsDualReg != null) AddUsersToDictionaryWithSummary(new List<User>(Backend.TestsBasic.StudentsDualReg.Values.Cast<User>().ToList()), studentNodes, studentSummaries);
-            if (Backend.TestsBasic.StudentsGuest != null) AddUsersToDictionaryWithSummary(new List<User>(Backend.TestsBasic.StudentsGuest.Values.Cast<User>().ToList()), studentNodes, studentSummaries);
-            if (Backend.TestsBasic.StudentsLeavers != null) AddUsersToDictionaryWithSummary(new List<User>(Backend.TestsBasic.StudentsLeavers.Values.Cast<User>().ToList()), studentNodes, studentSummaries);
+            if (Backend.TestsBasic.StudentsDualReg != null) AddUsersToDictionaryWithSummary(Backend.TestsBasic.StudentsDualReg.Values.Cast<User>().ToList(), studentNodes, studentSummaries);
+            if (Backend.TestsBasic.StudentsGuest != null) AddUsersToDictionaryWithSummary(Backend.TestsBasic.StudentsGuest.Values.Cast<User>().ToList(), studentNodes, studentSummaries);
+            if (Backend.TestsBasic.StudentsLeavers != null) AddUsersToDictionaryWithSummary(Backend.TestsBasic.StudentsLeavers.Values.Cast<User>().ToList(), studentNodes, studentSummaries);
             if (Backend.TestsBasic.StudentsPre != null) AddUsersToDictionaryWithSummary(Backend.TestsBasic.StudentsPre.Values.Cast<User>().ToList(), studentNodes, studentSummaries);
         }
 
