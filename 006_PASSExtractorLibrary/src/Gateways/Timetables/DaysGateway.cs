@@ -61,11 +61,11 @@ namespace PASSExtractorLibrary.Gateways.Timetables
                     result.Id = row["TIME_TABLE"].ToString() + "#" + row["DAY_NUMBER"].ToString();
                     result.Name = row["Day_Name"].ToString();
 
-                    int pOrder = 0;
+                    int order = 0;
                     // A day number that does not parse as an integer leaves Order at 0 rather than
                     // throwing.
-                    Int32.TryParse(row["DAY_NUMBER"].ToString(), out pOrder);
-                    result.Order = pOrder;
+                    Int32.TryParse(row["DAY_NUMBER"].ToString(), out order);
+                    result.Order = order;
 
                     results.Add(result);
                 }
