@@ -46,7 +46,7 @@ namespace PASSExtractorLibrary.Gateways.Groups.Members
             // Keeps only letters, digits and underscores because the school code is pasted
             // straight into table names in the SQL. A missing setting gives an empty prefix, so
             // the table names lose their prefix.
-            string schoolcode = new string((Convert.ToString(school.CustomSettings["schoolcode"]) ?? "").Where(c => char.IsLetterOrDigit(c) || c == '_').ToArray());
+            string schoolcode = new string((school.CustomSettings["schoolcode"] ?? "").Where(c => char.IsLetterOrDigit(c) || c == '_').ToArray());
 
             // The school's cached client runs the query. An empty result gives an empty list, not
             // null.
