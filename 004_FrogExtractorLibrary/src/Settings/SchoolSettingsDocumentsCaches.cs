@@ -20,12 +20,12 @@ namespace FrogExtractorLibrary.Settings
         {
             SchoolSettingsDocumentsCache res  = null;
 
-            foreach (SchoolSettingsDocumentsCache x in this)
+            foreach (SchoolSettingsDocumentsCache cache in this)
             {
                 // check if year and category id match
-                if ((x.YearId == year_id) && (x.CategoryId == category_id))
+                if ((cache.YearId == year_id) && (cache.CategoryId == category_id))
                 {
-                    return x;
+                    return cache;
                 }
             }
             // No entry matches, so one is created and added with DateTime.MinValue, meaning never
