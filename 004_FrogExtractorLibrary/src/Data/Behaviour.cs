@@ -71,7 +71,7 @@ namespace FrogExtractorLibrary.Data
         }
 
         /// <summary>
-        /// Student identififers
+        /// Student identifiers
         /// </summary>
         public List<string> StudentIds
         {
