@@ -107,7 +107,6 @@ namespace LanroMex.Api
 		/// </summary>
 		public void ResetOAuthAccessToken()
 		{
-			AccessToken = null;
 			AccessToken = new AccessToken();
 		}
 
